@@ -1,0 +1,64 @@
+using UnityEngine;
+
+public class MzMgr : MonoBehaviour, IAPPluginInterface
+{
+    public static MzMgr mInstance = null;
+
+    private AndroidJavaClass mJavaClass = null;
+
+    void Awake()
+    {
+        mInstance = this;
+        try
+        {
+            mJavaClass = new AndroidJavaClass("com.dorriza.plugin.mz.MzPlugin");
+        }
+        catch (System.Exception ex)
+        {
+            Debug.LogError(ex);
+        }
+    }
+
+    void Start()
+    {
+        if (mJavaClass == null)
+        {
+            mInstance = null;
+            GameObject.Destroy(this);
+        }
+    }
+
+    public void Login(string param)
+	{
+	}
+
+	public void Pay(string payType, float yuanPrice, string productName, string productDesc, string callBackObj, string callBackkMsg)
+	{
+		if (mJavaClass != null)
+		{
+			float price = yuanPrice*100;
+			int priceToInt = (int)price;
+			mJavaClass.CallStatic("Pay", payType, priceToInt, productName, productDesc, callBackObj, callBackkMsg);
+		}
+	}
+
+	public void CheckUndeliveredOrder()
+	{
+		if (mJavaClass != null)
+		{
+			mJavaClass.CallStatic("CheckUndeliveredOrder");
+		}
+	}
+
+	public void ShowQuitDialog()
+	{
+        if (mJavaClass != null)
+        {
+            mJavaClass.CallStatic("ShowQuitDialog");
+        }
+    }
+
+    public void OnGamePause()
+    {
+    }
+}
