@@ -112,7 +112,7 @@ public class AdManager : MonoBehaviour
         return true;
     }
 
-    static public void ShowAwardedAd(Action finishAction, Action cancelAction)
+    static public void ShowAwardedAd(Action finishAction, Action cancelAction = null)
     {
         if (finishAction != null && mInstance != null)
         {

@@ -952,7 +952,7 @@ public class Board : MonoBehaviour {
         mSelectedFlowerList.Clear();
         SoundMgr.PlaySoundEffect("Combo");
 
-        for (int curColorType = 0; curColorType < (int)EColorType.Count; ++curColorType)
+        for (int curColorType = 0; curColorType < (int)EColorType.Max; ++curColorType)
         {
             score = 0;
             foreach (List<Flower> flowerRow in mFlowerList)

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Game.Data;
 
 public class GS_Result : LogicStateBase
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
-using Game.Data;
 
 public class GameUpPanel : MonoBehaviour
 {

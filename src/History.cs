@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Game.Data;
 using UnityEngine;
 
 public class History

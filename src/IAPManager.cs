@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using StaticData.Data;
 using UnityEngine;
-using NHCryptoPlayerPrefs;
 using StaticData;
-using Tacticsoft;
 
 /// <summary>
 /// 商品信息记录

@@ -53,7 +53,7 @@ public class ProverbPole : MonoBehaviour
             // treats as clearing the label.
             if (StaticDataMgr.mInstance.mProverbDataMap.ContainsKey((ushort)m_ID))
             {
-                Data.ProverbData data = StaticDataMgr.mInstance.mProverbDataMap[(ushort)m_ID];
+                StaticData.Data.ProverbData data = StaticDataMgr.mInstance.mProverbDataMap[(ushort)m_ID];
                 return StringMgr.Get(data.mContentText);
             }
             Debug.LogError("ProverbPole.ProverbText : No Proverb data with id:" + m_ID);

@@ -1,0 +1,13 @@
+// The start: Unity's part and no more. Registers the scenes and prefabs, opens the Start scene and runs the
+// simulated phone on the commands typed on standard input.
+using UnityEngine;
+
+public static class Program
+{
+    public static void Main(string[] args)
+    {
+        Scenes.Setup();
+        Player.LoadFirstScene("Start");
+        Player.RunAll(System.Console.In);
+    }
+}
