@@ -43,4 +43,20 @@ public static partial class Scenes
         }
         return button;
     }
+
+    // A UI Text showing text.
+    public static Text Txt(string name, Transform parent, string text = "")
+    {
+        Text t = UI(name, parent, 400, 60).gameObject.AddComponent<Text>();
+        t.text = text;
+        return t;
+    }
+
+    // A screen-space canvas; under a parent (at the origin) it is placed as the engine places root canvases.
+    public static RectTransform Canvas(string name, Transform parent)
+    {
+        RectTransform rect = UI(name, parent, 720, 1280, parent != null ? 360 : 0, parent != null ? 640 : 0);
+        rect.gameObject.AddComponent<Canvas>();
+        return rect;
+    }
 }

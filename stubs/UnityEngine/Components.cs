@@ -17,7 +17,6 @@ namespace UnityEngine
         public Vector3 localPosition { get => GetLocal(); set => SetLocal(value); }
         public Quaternion localRotation { get => mLocalRotation; set => mLocalRotation = value; }
         public Vector3 localScale { get => mLocalScale; set => mLocalScale = value; }
-        public Vector3 localEulerAngles { get => mLocalRotation.eulerAngles; set => mLocalRotation = Quaternion.Euler(value); }
         public Vector3 position
         {
             get => mParent != null ? mParent.TransformPoint(localPosition) : localPosition;
@@ -30,8 +29,6 @@ namespace UnityEngine
         }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => mParent != null ? Vector3.Scale(mParent.lossyScale, mLocalScale) : mLocalScale;
-        public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
         public Vector3 TransformPoint(Vector3 v)
         {
             Vector3 p = localPosition + mLocalRotation * Vector3.Scale(mLocalScale, v);
@@ -43,9 +40,7 @@ namespace UnityEngine
             return new Vector3(Div(p.x, mLocalScale.x), Div(p.y, mLocalScale.y), Div(p.z, mLocalScale.z));
         }
         static float Div(float a, float b) => b == 0 ? 0 : a / b;
-        public void Translate(Vector3 v) { position += v; }
         public Transform parent { get => mParent; set => SetParent(value, true); }
-        public Transform root { get { Transform t = this; while (t.mParent != null) t = t.mParent; return t; } }
         public int childCount => mChildren.Count;
         public Transform GetChild(int i) => mChildren[i];
         public void SetParent(Transform p) => SetParent(p, true);
@@ -75,8 +70,6 @@ namespace UnityEngine
             }
             return t;
         }
-        public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.mParent) if (t == (object)p) return true; return false; }
-        public int GetSiblingIndex() => mParent != null ? mParent.mChildren.IndexOf(this) : 0;
         public void SetSiblingIndex(int i)
         {
             if (mParent == null) return;
@@ -141,9 +134,6 @@ namespace UnityEngine
     public class Material : Object
     {
         internal Dictionary<string, float> mFloats = new Dictionary<string, float>();
-        public Material() { }
-        public Material(Material source) { mName = source.mName; mFloats = new Dictionary<string, float>(source.mFloats); }
-        public Color color { get; set; } = Color.white;
         public void SetFloat(string n, float v) { mFloats[n] = v; }
         public float GetFloat(string n) => mFloats.TryGetValue(n, out float v) ? v : 0;
     }
@@ -154,9 +144,6 @@ namespace UnityEngine
         internal Material mMaterial;
         public bool enabled { get => mEnabled; set => mEnabled = value; }
         public Material material { get => mMaterial ?? (mMaterial = new Material { name = "Default (Instance)" }); set => mMaterial = value; }
-        public Material sharedMaterial { get => material; set => mMaterial = value; }
-        public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
         // Every sprite is 100x100 px at 100 px per unit: one world unit, scaled.
         public virtual Bounds bounds
         {
@@ -168,8 +155,6 @@ namespace UnityEngine
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
     }
 
     public sealed class MeshRenderer : Renderer { }
@@ -186,23 +171,17 @@ namespace UnityEngine
         public Vector3 GetPosition(int i) => mPositions[i];
         public Color startColor { get; set; } = Color.white;
         public Color endColor { get; set; } = Color.white;
-        public float startWidth { get; set; } = 1;
-        public float endWidth { get; set; } = 1;
-        public bool useWorldSpace { get; set; } = true;
     }
 
     public sealed class TextMesh : Component
     {
         public string text { get; set; } = "";
         public Color color { get; set; } = Color.white;
-        public int fontSize { get; set; }
-        public float characterSize { get; set; } = 1;
     }
 
     public sealed class GUITexture : Behaviour
     {
         public Rect pixelInset { get; set; }
-        public Color color { get; set; } = Color.gray;
         public Rect GetScreenRect()
         {
             Vector3 p = transform.position, s = transform.localScale;
@@ -215,7 +194,6 @@ namespace UnityEngine
     {
         internal string mName;
         public float normalizedTime { get; internal set; }
-        public float length => 1f;
         public bool IsName(string name) => name == mName || name == "Base Layer." + mName;
     }
 
@@ -225,10 +203,8 @@ namespace UnityEngine
         internal string mState = "";
         internal double mStart;
         internal float mStartNormalized;
-        internal Dictionary<string, object> mParams = new Dictionary<string, object>();
-        public float speed { get; set; } = 1;
+        internal Dictionary<string, bool> mParams = new Dictionary<string, bool>();
         public void Play(string stateName) => Play(stateName, -1, 0);
-        public void Play(string stateName, int layer) => Play(stateName, layer, 0);
         public void Play(string stateName, int layer, float normalizedTime)
         {
             mState = stateName;
@@ -239,24 +215,16 @@ namespace UnityEngine
         public void CrossFade(string stateName, float normalizedTransitionDuration, int layer) => Play(stateName, layer, 0);
         public void CrossFade(string stateName, float normalizedTransitionDuration, int layer, float normalizedTimeOffset) => Play(stateName, layer, normalizedTimeOffset);
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) =>
-            new AnimatorStateInfo { mName = mState, normalizedTime = mStartNormalized + (float)(Engine.sTime - mStart) * speed };
+            new AnimatorStateInfo { mName = mState, normalizedTime = mStartNormalized + (float)(Engine.sTime - mStart) };
         public void SetBool(string n, bool v) { mParams[n] = v; }
-        public bool GetBool(string n) => mParams.TryGetValue(n, out object v) && v is bool b && b;
-        public void SetInteger(string n, int v) { mParams[n] = v; }
-        public int GetInteger(string n) => mParams.TryGetValue(n, out object v) && v is int i ? i : 0;
-        public void SetFloat(string n, float v) { mParams[n] = v; }
-        public float GetFloat(string n) => mParams.TryGetValue(n, out object v) && v is float f ? f : 0;
-        public void SetTrigger(string n) { mParams[n] = true; }
-        public void ResetTrigger(string n) { mParams.Remove(n); }
+        public bool GetBool(string n) => mParams.TryGetValue(n, out bool v) && v;
     }
 
     // Records the clip played; every clip lasts one second of scaled time.
-    public sealed class Animation : Behaviour, IEnumerable
+    public sealed class Animation : Behaviour
     {
         internal string mClip = "";
         internal double mEnd = -1;
-        public bool playAutomatically { get; set; } = true;
-        public bool Play() => Play(mClip);
         public bool Play(string animation)
         {
             if (!mGameObject.activeInHierarchy) return false;
@@ -265,18 +233,12 @@ namespace UnityEngine
             return true;
         }
         public void Stop() { mEnd = -1; }
-        public void Stop(string name) { if (name == mClip) mEnd = -1; }
         public bool isPlaying => Engine.sTime < mEnd;
-        public bool IsPlaying(string name) => isPlaying && name == mClip;
-        public IEnumerator GetEnumerator() => Array.Empty<object>().GetEnumerator();
     }
 
     public sealed class Camera : Behaviour
     {
-        public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 6.4f;
-        public Color backgroundColor { get; set; } = Color.black;
-        public float aspect => (float)Screen.width / Screen.height;
         public static Camera main
         {
             get {
@@ -304,7 +266,6 @@ namespace UnityEngine
     public sealed class Canvas : Behaviour
     {
         public RenderMode renderMode { get; set; }
-        public Camera worldCamera { get; set; }
         public int sortingOrder { get; set; }
         public bool isRootCanvas => transform.mParent == null || transform.mParent.mGameObject.GetComponentInParent<Canvas>() == null;
         public float scaleFactor

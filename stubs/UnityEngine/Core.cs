@@ -25,25 +25,15 @@ namespace UnityEngine
         public override string ToString() => name + " (" + GetType().FullName + ")";
         public static void Destroy(Object obj) => Engine.Destroy(obj, 0);
         public static void Destroy(Object obj, float t) => Engine.Destroy(obj, t);
-        public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
         public static void DestroyObject(Object obj, float t = 0) => Engine.Destroy(obj, t);
-        public static T Instantiate<T>(T original) where T : Object => (T)Engine.Instantiate(original, null);
-        public static Object Instantiate(Object original) => Engine.Instantiate(original, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Instantiate(original, parent);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Engine.Instantiate(original, null, position, rotation);
+        public static T Instantiate<T>(T original) where T : Object => (T)Engine.Instantiate(original);
+        public static Object Instantiate(Object original) => Engine.Instantiate(original);
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
             if (go == null) return;
             if (go.mTransform.mParent != null) Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects.");
             else go.mDontDestroy = true;
-        }
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (GameObject go in Engine.sObjects)
-                if (!go.mDestroyed && go.activeInHierarchy && !go.IsTemplate)
-                    foreach (Component c in go.mComponents) if (c is T t) return t;
-            return null;
         }
     }
 
@@ -64,8 +54,6 @@ namespace UnityEngine
         public GameObject(string name, params Type[] components) : this(name) { foreach (Type t in components) AddComponent(t); }
         public Transform transform => mTransform;
         public GameObject gameObject => this;
-        public string tag { get; set; } = "Untagged";
-        public bool CompareTag(string t) => tag == t;
         public bool activeSelf => mActiveSelf;
         public bool activeInHierarchy
         {
@@ -126,8 +114,6 @@ namespace UnityEngine
         public GameObject gameObject => mGameObject;
         public Transform transform => mGameObject.mTransform;
         public override string name { get => mGameObject.name; set => mGameObject.name = value; }
-        public string tag { get => mGameObject.tag; set => mGameObject.tag = value; }
-        public bool CompareTag(string t) => mGameObject.tag == t;
         public Component GetComponent(Type type) => mGameObject.GetComponent(type);
         public T GetComponent<T>() => mGameObject.GetComponent<T>();
         public T[] GetComponents<T>() => mGameObject.GetComponents<T>();
@@ -146,7 +132,6 @@ namespace UnityEngine
             get => mEnabled;
             set { if (mEnabled != value) { mEnabled = value; Engine.RefreshComponent(this); } }
         }
-        public bool isActiveAndEnabled => mEnabled && mGameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -160,7 +145,6 @@ namespace UnityEngine
         public void CancelInvoke() { foreach (Engine.Invocation i in Engine.sInvokes) if (i.mOwner == this) i.mDone = true; }
         public void CancelInvoke(string methodName) { foreach (Engine.Invocation i in Engine.sInvokes) if (i.mOwner == this && i.mName == methodName) i.mDone = true; }
         public bool IsInvoking(string methodName) => Engine.sInvokes.Exists(i => !i.mDone && i.mOwner == this && i.mName == methodName);
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class YieldInstruction { }
@@ -211,14 +195,14 @@ namespace UnityEngine
             sBuilt = null; sLive = false; sBuilding = 0; sFrame = 0; sTime = 0; sSceneName = ""; sPendingScene = null;
         }
 
-        // Messages: the most-derived method of that name, any visibility, with 0 or 1 parameter.
+        // Messages: the most-derived method of that name, any visibility, with 0 or 1 parameter (more if optional; a typed word fills an enum).
         static MethodInfo Method(Type t, string name, bool hasArg)
         {
             if (sMethods.TryGetValue((t, name, hasArg), out MethodInfo m)) return m;
             for (Type b = t; b != null && m == null && b.Assembly != typeof(Engine).Assembly; b = b.BaseType) {
-                foreach (MethodInfo mi in b.GetMethods(All)) {
+                foreach (MethodInfo mi in b.GetMethods(All | BindingFlags.Static)) {
                     int n = mi.GetParameters().Length;
-                    if (mi.Name != name || n > 1) continue;
+                    if (mi.Name != name || (n > 1 && !mi.GetParameters()[1].IsOptional)) continue;
                     if (m == null || (n == 1) == hasArg) m = mi;
                 }
             }
@@ -231,7 +215,10 @@ namespace UnityEngine
             MethodInfo m = Method(c.GetType(), name, hasArg);
             if (m == null) return false;
             try {
-                m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { arg });
+                ParameterInfo[] ps = m.GetParameters();
+                object[] args = new object[ps.Length];
+                for (int i = 0; i < ps.Length; i++) args[i] = i > 0 ? Type.Missing : ps[0].ParameterType.IsEnum && arg is string word ? Enum.Parse(ps[0].ParameterType, word) : arg;
+                m.Invoke(c, args);
             } catch (TargetInvocationException e) {
                 LogException(e.InnerException);
             } catch (ArgumentException e) {
@@ -454,7 +441,7 @@ namespace UnityEngine
         }
 
         // Instantiate: deep clone, references into the original hierarchy point at the clones.
-        internal static Object Instantiate(Object original, Transform parent, Vector3? position = null, Quaternion? rotation = null)
+        internal static Object Instantiate(Object original)
         {
             GameObject src = original as GameObject ?? ((Component)original).mGameObject;
             Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
@@ -462,19 +449,15 @@ namespace UnityEngine
             foreach (var kv in new List<KeyValuePair<Object, Object>>(map))
                 if (kv.Key is Component c) CopyInto(kv.Value, c, map, typeof(Component));
             clone.mName = src.mName + "(Clone)";
-            if (parent != null) {
-                clone.mTransform.SetParent(parent, false);
-            } else {
-                clone.mTransform.localPosition = position ?? src.mTransform.position;
-                clone.mTransform.mLocalRotation = rotation ?? src.mTransform.rotation;
-            }
+            clone.mTransform.localPosition = src.mTransform.position;
+            clone.mTransform.mLocalRotation = src.mTransform.rotation;
             Refresh(clone);
             return map[original];
         }
 
         static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)
         {
-            GameObject go = new GameObject(src.mName) { mActiveSelf = src.mActiveSelf, tag = src.tag };
+            GameObject go = new GameObject(src.mName) { mActiveSelf = src.mActiveSelf };
             if (src.mTransform is RectTransform) ToRect(go);
             map[src] = go;
             map[src.mTransform] = go.mTransform;
@@ -562,7 +545,7 @@ namespace UnityEngine
                 if (template != null) Subtree(template, built);
                 for (int i = 0; i < built.Count; i++)
                     foreach (Component c in built[i].mComponents.ToArray()) if (!IsEngine(c.GetType())) Fill(c);
-                if (template == null && Camera.main == null) new GameObject("Main Camera").AddComponent<Camera>();
+                if (template == null && Camera.main == null) new GameObject("Main Camera").AddComponent<Camera>().transform.position = new Vector3(0, 0, -10);
             } finally {
                 sBuilding--;
                 sBuilt = null;
@@ -636,11 +619,17 @@ namespace UnityEngine
             sPendingScene = name;
         }
 
+        // On quit every object is destroyed, as Unity does (OnDisable, OnDestroy).
+        internal static void UnloadAll(bool keepKept = false)
+        {
+            foreach (GameObject go in sObjects.ToArray())
+                if (!go.mDestroyed && go.mTransform.mParent == null && !(keepKept && go.mDontDestroy) && !go.mTemplate) DestroyNow(go);
+        }
+
         internal static void LoadNow(string name)
         {
             Scene old = SceneManager.GetActiveScene();
-            foreach (GameObject go in sObjects.ToArray())
-                if (!go.mDestroyed && go.mTransform.mParent == null && !go.mDontDestroy && !go.mTemplate) DestroyNow(go);
+            UnloadAll(true);
             sSceneName = name;
             Build(sScenes[name], null);
             SceneManager.RaiseActiveSceneChanged(old, SceneManager.GetActiveScene());

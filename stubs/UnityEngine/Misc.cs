@@ -15,9 +15,7 @@ namespace UnityEngine
     {
         internal static float sDelta = Player.FrameTime;
         public static float deltaTime => sDelta;
-        public static float unscaledDeltaTime => Player.FrameTime;
         public static float time => (float)Engine.sTime;
-        public static int frameCount => Engine.sFrame;
         public static float timeScale { get; set; } = 1;
     }
 
@@ -25,12 +23,8 @@ namespace UnityEngine
     {
         static string Str(object m) => m == null ? "Null" : m.ToString();
         public static void Log(object message) => Console.Out.WriteLine(Str(message));
-        public static void Log(object message, Object context) => Log(message);
         public static void LogWarning(object message) => Console.Out.WriteLine("Warning: " + Str(message));
         public static void LogError(object message) => Console.Out.WriteLine("Error: " + Str(message));
-        public static void LogError(object message, Object context) => LogError(message);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-        public static void LogException(Exception e) => Engine.LogException(e);
     }
 
     public static class Random
@@ -39,7 +33,6 @@ namespace UnityEngine
         public static void InitState(int seed) { sRng = new System.Random(seed); }
         public static int Range(int min, int max) => max > min ? min + sRng.Next(max - min) : min;
         public static float Range(float min, float max) => min + (float)sRng.NextDouble() * (max - min);
-        public static float value => (float)sRng.NextDouble();
     }
 
     public class TextAsset : Object
@@ -53,24 +46,17 @@ namespace UnityEngine
     public sealed class Sprite : Object
     {
         public Rect rect => new Rect(0, 0, 100, 100);
-        public float pixelsPerUnit => 100;
-        public Bounds bounds => new Bounds(Vector3.zero, new Vector3(1, 1, 0));
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { mName = texture != null ? texture.name : "" };
     }
 
     public sealed class Texture2D : Object { }
 
-    public sealed class AudioClip : Object
-    {
-        public float length => 1;
-    }
+    public sealed class AudioClip : Object { }
 
     public sealed class Mesh : Object { }
 
-    public class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)Activator.CreateInstance(typeof(T), true);
-    }
+    public class ScriptableObject : Object { }
+
 
     public static class Resources
     {
@@ -161,8 +147,6 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) { Prefs[key] = value; }
         public static void SetString(string key, string value) { Prefs[key] = value; }
         public static bool HasKey(string key) => Prefs.ContainsKey(key);
-        public static void DeleteKey(string key) { Prefs.Remove(key); }
-        public static void DeleteAll() { Prefs.Clear(); }
         public static void Save()
         {
             Dictionary<string, string[]> d = new Dictionary<string, string[]>();
@@ -185,10 +169,8 @@ namespace UnityEngine
         internal static Vector3 sPos;
         internal static bool sHeld, sDown, sUp;
         public static Vector3 mousePosition => sPos;
-        public static bool GetMouseButton(int button) => button == 0 && sHeld;
         public static bool GetMouseButtonDown(int button) => button == 0 && sDown;
         public static bool GetMouseButtonUp(int button) => button == 0 && sUp;
-        public static int touchCount => 0;
     }
 
     public static class GUI
@@ -212,16 +194,11 @@ namespace UnityEngine
     }
 
     // A Java class is the C# stand-in class of the same full name in a loaded assembly.
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         internal Type mType;
         internal object mObject;
         internal AndroidJavaObject() { }
-        public AndroidJavaObject(string className, params object[] args)
-        {
-            mType = FindClass(className);
-            mObject = Activator.CreateInstance(mType, Unwrap(args));
-        }
         internal static Type FindClass(string name)
         {
             foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies()) {
@@ -237,16 +214,16 @@ namespace UnityEngine
             for (int i = 0; i < args.Length; i++) r[i] = args[i] is AndroidJavaObject j ? j.mObject : args[i];
             return r;
         }
-        object Call(bool isStatic, string name, object[] args)
+        object Call(string name, object[] args)
         {
             args = Unwrap(args);
-            BindingFlags f = BindingFlags.Public | BindingFlags.NonPublic | (isStatic ? BindingFlags.Static : BindingFlags.Instance);
+            const BindingFlags f = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static;
             MethodInfo m = null;
             foreach (MethodInfo mi in mType.GetMethods(f))
                 if (mi.Name == name && mi.GetParameters().Length == args.Length && (m == null || Fits(mi, args))) m = mi;
             if (m == null) throw new AndroidJavaException("java.lang.NoSuchMethodError: no method with name='" + name + "' in class " + mType.FullName);
             try {
-                return m.Invoke(isStatic ? null : mObject, BindingFlags.Default, null, args, CultureInfo.InvariantCulture);
+                return m.Invoke(null, BindingFlags.Default, null, args, CultureInfo.InvariantCulture);
             } catch (TargetInvocationException e) {
                 ExceptionDispatchInfo.Capture(e.InnerException).Throw();
                 return null;
@@ -265,10 +242,8 @@ namespace UnityEngine
             if (v is T t) return t;
             return (T)Convert.ChangeType(v, typeof(T), CultureInfo.InvariantCulture);
         }
-        public void Call(string methodName, params object[] args) => Call(false, methodName, args);
-        public T Call<T>(string methodName, params object[] args) => As<T>(Call(false, methodName, args));
-        public void CallStatic(string methodName, params object[] args) => Call(true, methodName, args);
-        public T CallStatic<T>(string methodName, params object[] args) => As<T>(Call(true, methodName, args));
+        public void CallStatic(string methodName, params object[] args) => Call(methodName, args);
+        public T CallStatic<T>(string methodName, params object[] args) => As<T>(Call(methodName, args));
         public T GetStatic<T>(string fieldName)
         {
             const BindingFlags f = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static;
@@ -278,7 +253,6 @@ namespace UnityEngine
             if (pi != null) return As<T>(pi.GetValue(null));
             throw new AndroidJavaException("java.lang.NoSuchFieldError: no static field with name='" + fieldName + "' in class " + mType.FullName);
         }
-        public void Dispose() { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject
@@ -299,7 +273,6 @@ namespace UnityEngine.SceneManagement
     {
         internal string mName;
         public string name => mName;
-        public bool IsValid() => !string.IsNullOrEmpty(mName);
     }
 
     public static class SceneManager

@@ -96,6 +96,7 @@ namespace UnityEngine
         {
             if (sQuit) return;
             foreach (MonoBehaviour mb in Engine.LiveBehaviours()) Engine.Call(mb, "OnApplicationQuit");
+            Engine.UnloadAll();
             PlayerPrefs.Save();
             sQuit = true;
         }
@@ -265,7 +266,7 @@ namespace UnityEngine
         static string BoolParams(Animator a)
         {
             string s = "";
-            foreach (var kv in a.mParams) if (kv.Value is bool b && b) s += "," + kv.Key;
+            foreach (var kv in a.mParams) if (kv.Value) s += "," + kv.Key;
             return s == "" ? "" : " [" + s.Substring(1) + "]";
         }
     }
