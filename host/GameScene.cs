@@ -52,7 +52,7 @@ public static partial class Scenes
         p.m_AdLoadFailedText = Txt(name + "AdFailedText", p.transform).gameObject;
         p.m_FakeAdBoard = UI(name + "FakeAdBoard", p.transform).gameObject;
         p.m_FakeAdText = Txt(name + "FakeAdText", p.transform);
-        Btn(name + "CloseButton", p.transform, p.OnCloseBtn).GetComponent<RectTransform>().anchoredPosition = new Vector2(250, 200);
+        GBtn(name + "CloseButton", p.transform, p.OnCloseBtn, 250, 200);
         p.gameObject.SetActive(false);
         return p;
     }

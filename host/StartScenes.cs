@@ -25,7 +25,6 @@ public static partial class Scenes
         Add<GlobalData>("GlobalData", g);
         Add<AdManager>("AdManager", g);
         Add<IAPManager>("IAPManager", g);
-        Add<VivoMgr>("VivoMgr", g); // nothing adds it at run time (MenuMgr.ShowQuit uses it); it drops itself without its plugin
         Add<UmengMgr>("UmengMgr", g);
         Add<PushNoticeMgr>("PushNoticeMgr", g);
         Add<GameCenterMgr>("GameCenterMgr", g);

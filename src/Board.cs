@@ -746,7 +746,7 @@ public class Board : MonoBehaviour {
         {
             foreach (List<Flower> flowerRow in mFlowerList)
             {
-                foreach (Flower flower in flowerRow)
+                foreach (Flower flower in flowerRow.ToArray())
                 {
                     if (flower == null)
                         continue;
@@ -884,7 +884,7 @@ public class Board : MonoBehaviour {
         }
         List<Flower> flowerRow = mFlowerList[row];
         int flowerScore = 0;
-        foreach (Flower flower in flowerRow)
+        foreach (Flower flower in flowerRow.ToArray())
         {
             if (flower == null)
                 continue;
@@ -957,7 +957,7 @@ public class Board : MonoBehaviour {
             score = 0;
             foreach (List<Flower> flowerRow in mFlowerList)
             {
-                foreach (Flower flower in flowerRow)
+                foreach (Flower flower in flowerRow.ToArray())
                 {
                     if (flower == null)
                         continue;
@@ -997,7 +997,7 @@ public class Board : MonoBehaviour {
         }
         foreach (var flowerRow in mFlowerList)
         {
-            foreach( var flower in flowerRow )
+            foreach( var flower in flowerRow.ToArray() )
             {
                 if (flower == null)
                     continue;

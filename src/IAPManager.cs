@@ -30,6 +30,12 @@ public class IAPManager : MonoBehaviour
                     mCurIapPlugin = oppoMgr;
                     break;
                 }
+            case GlobalDefine.EChannel.Vivo:
+                {
+                    VivoMgr vivoMgr    = gameObject.AddComponent<VivoMgr>();
+                    mCurIapPlugin = vivoMgr;
+                    break;
+                }
             case GlobalDefine.EChannel.Mz:
                 {
                     MzMgr mzMgr    = gameObject.AddComponent<MzMgr>();
