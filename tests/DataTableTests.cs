@@ -1,0 +1,36 @@
+// The data tool: the tables it writes from Xml/ are the ones the game loads (J1 reads them back through StaticDataMgr).
+using System;
+using System.IO;
+using System.Reflection;
+using Xunit;
+
+public class DataTableTests
+{
+    [Fact]
+    public void ToolWritesTheShippedTablesFromTheXml()
+    {
+        string bin = AppContext.BaseDirectory;
+        string work = Path.Combine(Path.GetTempPath(), "tables-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(Path.Combine(work, "Xml"));
+        foreach (string xml in Directory.GetFiles(Path.Combine(bin, "Xml")))
+        {
+            File.Copy(xml, Path.Combine(work, "Xml", Path.GetFileName(xml)));
+        }
+        string old = Directory.GetCurrentDirectory();
+        Directory.SetCurrentDirectory(work);
+        try
+        {
+            Assembly.Load("StaticDataTool").EntryPoint.Invoke(null, new object[] { new string[0] });
+        }
+        finally
+        {
+            Directory.SetCurrentDirectory(old);
+        }
+        string[] shipped = Directory.GetFiles(Path.Combine(bin, "Resources", "Xml"));
+        Assert.Equal(7, shipped.Length);
+        foreach (string table in shipped)
+        {
+            Assert.Equal(File.ReadAllBytes(table), File.ReadAllBytes(Path.Combine(work, "Resources", "Xml", Path.GetFileName(table))));
+        }
+    }
+}
