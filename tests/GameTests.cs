@@ -316,6 +316,7 @@ public class GameTests
     public void J24_LevelEventsReachAnalytics()
     {
         Harness.Fresh();
+        Random.InitState(1);
         string shown = Load() + Lose() + Harness.Run("click P1_AdRevivalButton", "wait 4");
         GL.mRedScore = GL.mBlueScore = GL.mYellowScore = 0;
         GL.mGreenScore = 1;
