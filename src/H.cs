@@ -40,9 +40,15 @@ public static class H
         return go.GetComponentInParent<Canvas>();
     }
 
-    // On a screen-space overlay canvas a UI object's world position is its screen point.
+    // On a screen-space overlay canvas a UI object's world position is its screen point; on a world-space one the
+    // camera maps it.
     public static Vector2 UIPosToScreenPos(GameObject go)
     {
+        Canvas canvas = GetCanvas(go);
+        if (canvas != null && canvas.renderMode == RenderMode.WorldSpace)
+        {
+            return Camera.main.WorldToScreenPoint(go.transform.position);
+        }
         return go.transform.position;
     }
 
