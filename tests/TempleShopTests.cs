@@ -144,6 +144,7 @@ public class TempleShopTests
         Assert.DoesNotContain("WatchAdBonusUI", shown);
         Harness.Run("click WatchAdCloseButton");
         Assert.Equal("finishcancel", done);
+        Assert.Contains("WatchAdContinueUI", Harness.Run("send WatchAdDialog Show Continue", "screen WatchAd"));
     }
 
     [Fact]
