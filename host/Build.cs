@@ -31,10 +31,10 @@ public static partial class Scenes
         return rect;
     }
 
-    // A UI button with an Image, wired as the inspector's OnClick list would be.
-    public static Button Btn(string name, Transform parent, Action onClick = null)
+    // A UI button with an Image at an anchored position, wired as the inspector's OnClick list would be.
+    public static Button Btn(string name, Transform parent, Action onClick = null, float x = 0, float y = 0)
     {
-        RectTransform rect = UI(name, parent, 120, 60);
+        RectTransform rect = UI(name, parent, 120, 60, x, y);
         rect.gameObject.AddComponent<Image>();
         Button button = rect.gameObject.AddComponent<Button>();
         if (onClick != null)

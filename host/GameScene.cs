@@ -52,21 +52,14 @@ public static partial class Scenes
         p.m_AdLoadFailedText = Txt(name + "AdFailedText", p.transform).gameObject;
         p.m_FakeAdBoard = UI(name + "FakeAdBoard", p.transform).gameObject;
         p.m_FakeAdText = Txt(name + "FakeAdText", p.transform);
-        GBtn(name + "CloseButton", p.transform, p.OnCloseBtn, 250, 200);
+        Btn(name + "CloseButton", p.transform, p.OnCloseBtn, 250, 200);
         p.gameObject.SetActive(false);
         return p;
     }
 
-    static Button GBtn(string name, Transform parent, Action onClick, float x, float y)
-    {
-        Button b = Btn(name, parent, onClick);
-        b.GetComponent<RectTransform>().anchoredPosition = new Vector2(x, y);
-        return b;
-    }
-
     static ItemIcon GItem(string name, Transform parent, Action onClick, float x)
     {
-        ItemIcon it = GBtn(name, parent, onClick, x, 0).gameObject.AddComponent<ItemIcon>();
+        ItemIcon it = Btn(name, parent, onClick, x, 0).gameObject.AddComponent<ItemIcon>();
         it.m_Button = it.GetComponent<Button>();
         return it;
     }
@@ -130,8 +123,8 @@ public static partial class Scenes
         up.m_YellowScoreTextBg = colorBgs[2];
         up.m_GreenScoreTextBg = colorBgs[3];
         up.m_ColorScoreTipObj = Txt("ColorScoreTip", up.transform).gameObject;
-        GBtn("ColoredScoreButton", up.transform, up.OnColoredScoreClicked, 0, -60);
-        Button achv = GBtn("AchievementButton", up.transform, up.OnAchievementButton, 300, 40);
+        Btn("ColoredScoreButton", up.transform, up.OnColoredScoreClicked, 0, -60);
+        Button achv = Btn("AchievementButton", up.transform, up.OnAchievementButton, 300, 40);
         AchievementButton ab = achv.gameObject.AddComponent<AchievementButton>();
         ab.m_RedDot = UI("AchievementRedDot", achv.transform, 20, 20, 50, 25).gameObject;
         ab.m_TrophyShake = UI("Trophy", achv.transform).gameObject.AddComponent<Animation>();
@@ -139,8 +132,8 @@ public static partial class Scenes
         // Bottom: level, undo (with its ad panel) and pause.
         GameDownPanel down = UI("GameDownPanel", canvas, 720, 120, 0, -580).gameObject.AddComponent<GameDownPanel>();
         down.m_LevelText = Txt("LevelText", down.transform);
-        down.m_UndoButton = GBtn("UndoButton", down.transform, down.OnUndoButton, 200, 0);
-        GBtn("PauseButton", down.transform, down.OnPauseBtn, 300, 0);
+        down.m_UndoButton = Btn("UndoButton", down.transform, down.OnUndoButton, 200, 0);
+        Btn("PauseButton", down.transform, down.OnPauseBtn, 300, 0);
         down.m_UndoPanel = GWatchPanel("Undo", canvas);
 
         // The magic bottle with its items; the delete item picks a flower through the remove controller.
@@ -148,8 +141,8 @@ public static partial class Scenes
         rfc.m_Board = board;
         RectTransform okPanel = UI("RemoveFlowerPanel", rfc.transform, 600, 150, 0, -450);
         rfc.m_OkCancelPanel = okPanel.gameObject;
-        rfc.m_OkButton = GBtn("RemoveOkButton", okPanel, rfc.OnOkBtn, -100, 0);
-        GBtn("RemoveCancelButton", okPanel, rfc.OnCancelBtn, 100, 0);
+        rfc.m_OkButton = Btn("RemoveOkButton", okPanel, rfc.OnOkBtn, -100, 0);
+        Btn("RemoveCancelButton", okPanel, rfc.OnCancelBtn, 100, 0);
 
         MagicBottle mb = UI("MagicBottle", canvas, 200, 200, -240, -440).gameObject.AddComponent<MagicBottle>();
         mb.m_MagicBottleProgress = UI("BottleProgress", mb.transform, 100, 160).gameObject.AddComponent<Slider>();
@@ -157,14 +150,14 @@ public static partial class Scenes
         mb.m_Item_AddMove = GItem("AddMoveItem", mb.transform, () => mb.OnUseMagicItem("add"), 150);
         mb.m_Item_DeleteFlower = GItem("DeleteFlowerItem", mb.transform, () => mb.OnUseMagicItem("delete"), 280);
         mb.m_ItemTipButtons = new GameObject[] {
-            GBtn("AddMoveTipButton", mb.transform, mb.ShowBottleTip, 150, 0).gameObject,
-            GBtn("DeleteFlowerTipButton", mb.transform, mb.ShowBottleTip, 280, 0).gameObject };
+            Btn("AddMoveTipButton", mb.transform, mb.ShowBottleTip, 150, 0).gameObject,
+            Btn("DeleteFlowerTipButton", mb.transform, mb.ShowBottleTip, 280, 0).gameObject };
         mb.m_RemoveFlowerController = rfc;
         mb.m_BottleFullEffect = Obj("BottleFullEffect", mb.transform);
         mb.m_BottleTip = Txt("BottleTip", mb.transform).gameObject;
         mb.m_BottleLevelText = Txt("BottleLevelText", mb.transform);
         mb.m_FillEnergyPanel = GWatchPanel("FillEnergy", canvas);
-        Button fill = GBtn("FillEnergyButton", mb.transform, mb.OnFillEnergyBtn, 0, 120);
+        Button fill = Btn("FillEnergyButton", mb.transform, mb.OnFillEnergyBtn, 0, 120);
         FillEnergyButton fe = fill.gameObject.AddComponent<FillEnergyButton>();
         fe.m_Button = fill;
         fe.m_ButtonImage = fill.GetComponent<Image>();
@@ -194,7 +187,7 @@ public static partial class Scenes
         iap.m_UpgradeBottleItem = ShopItemUpgradeBottle("RecommendItem_UpgradeBottle", iap.transform, 0, -150);
         iap.m_RemoveAdItem.gameObject.SetActive(false);
         iap.m_UpgradeBottleItem.gameObject.SetActive(false);
-        GBtn("IapRecommendCloseButton", iap.transform, iap.Close, 280, 320);
+        Btn("IapRecommendCloseButton", iap.transform, iap.Close, 280, 320);
         iap.gameObject.SetActive(false);
         gl.m_IapRecommendPanel = iap;
 
@@ -218,10 +211,10 @@ public static partial class Scenes
         lose.m_P1_BgMask = p1.gameObject.AddComponent<Image>();
         lose.m_P1_LevelText = Txt("P1_LevelText", p1);
         lose.m_P1_LevelProgress = GProgress("P1_LevelProgress", p1);
-        lose.m_P1_AdRevivalBtn = GBtn("P1_AdRevivalButton", p1, lose.OnWatchRevivalBtn, -150, -200);
+        lose.m_P1_AdRevivalBtn = Btn("P1_AdRevivalButton", p1, lose.OnWatchRevivalBtn, -150, -200);
         lose.m_P1_AdNotAvailable = Txt("P1_AdNotAvailable", p1).gameObject;
-        GBtn("P1_PayRevivalButton", p1, lose.PaymentOnClick, 150, -200);
-        GBtn("P1_RechallengeButton", p1, lose.OnRechallengeBtnOnPage1, 0, -350);
+        Btn("P1_PayRevivalButton", p1, lose.PaymentOnClick, 150, -200);
+        Btn("P1_RechallengeButton", p1, lose.OnRechallengeBtnOnPage1, 0, -350);
         RectTransform p2 = UI("LosePage2", lose.transform, 720, 1280);
         p2.gameObject.AddComponent<Animation>();
         lose.m_Page2 = p2.gameObject;
@@ -233,10 +226,10 @@ public static partial class Scenes
         lose.m_P2_ScoreTextBlue = Txt("P2_BlueScoreText", p2);
         lose.m_P2_ScoreTextYellow = Txt("P2_YellowScoreText", p2);
         lose.m_P2_ScoreTextGreen = Txt("P2_GreenScoreText", p2);
-        lose.m_P2_AdRevivalBtn = GBtn("P2_AdRevivalButton", p2, lose.OnWatchRevivalBtn, -150, -200);
+        lose.m_P2_AdRevivalBtn = Btn("P2_AdRevivalButton", p2, lose.OnWatchRevivalBtn, -150, -200);
         lose.m_P2_AdNotAvailable = Txt("P2_AdNotAvailable", p2).gameObject;
-        GBtn("P2_PayRevivalButton", p2, lose.PaymentOnClick, 150, -200);
-        GBtn("P2_RechallengeButton", p2, lose.OnRechallengeBtnOnPage2, 0, -350);
+        Btn("P2_PayRevivalButton", p2, lose.PaymentOnClick, 150, -200);
+        Btn("P2_RechallengeButton", p2, lose.OnRechallengeBtnOnPage2, 0, -350);
         p1.gameObject.SetActive(false);
         p2.gameObject.SetActive(false);
         lose.gameObject.SetActive(false);

@@ -214,7 +214,7 @@ public static partial class Scenes
         intro.m_GirlStandPos = Obj("GirlStandPos");
         intro.m_GirlStandPos.transform.position = new Vector3(0, -3f, 0);
         RectTransform canvas = Canvas("IntroCanvas", null);
-        Btn("SkipButton", canvas, intro.OnSkipButton).GetComponent<RectTransform>().anchoredPosition = new Vector2(260, 560);
+        Btn("SkipButton", canvas, intro.OnSkipButton, 260, 560);
         Add<AutoReturnStartScene>("AutoReturnStartScene");
     }
 
@@ -233,7 +233,7 @@ public static partial class Scenes
         title.AddComponent<SpriteRenderer>();
         title.transform.position = new Vector3(0, 3f, 0);
         start.gameObject.AddComponent<ControlObjectActive>().objects = new GameObject[] { title };
-        Btn("StartButton", start, mm.OnStartButton).GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -200);
+        Btn("StartButton", start, mm.OnStartButton, 0, -200);
         BottomBtn("ShopButton", start, mm.OnShopButton, -280);
         BottomBtn("TempleButton", start, mm.OnTempleButton, -140);
         Button achv = BottomBtn("AchievementButton", start, mm.OnAchievementButton, 0);
@@ -243,7 +243,7 @@ public static partial class Scenes
         ab.m_TrophyShake = UI("Trophy", achv.transform).gameObject.AddComponent<Animation>();
         BottomBtn("RankButton", start, mm.OnRankButton, 140);
         BottomBtn("SetupButton", start, mm.OnSetupButton, 280);
-        Btn("QuitButton", start, mm.OnQuitBtn).GetComponent<RectTransform>().anchoredPosition = new Vector2(-280, 580);
+        Btn("QuitButton", start, mm.OnQuitBtn, -280, 580);
         RectTransform setup = UI("SetupSubpanel", start, 160, 400, 280, -300);
         setup.gameObject.AddComponent<Animation>();
         Btn("IntroButton", setup, mm.OnIntroButton);
@@ -255,8 +255,8 @@ public static partial class Scenes
         AutoLanguageText lang = ask.gameObject.AddComponent<AutoLanguageText>();
         lang.textCN = "确定要退出游戏吗？";
         lang.textEN = "Quit the game?";
-        Btn("QuitOkButton", quit, mm.OnDoubleConfirmButton).GetComponent<RectTransform>().anchoredPosition = new Vector2(-100, -80);
-        Btn("QuitCancelButton", quit, mm.OnDoubleConfirmCancelButton).GetComponent<RectTransform>().anchoredPosition = new Vector2(100, -80);
+        Btn("QuitOkButton", quit, mm.OnDoubleConfirmButton, -100, -80);
+        Btn("QuitCancelButton", quit, mm.OnDoubleConfirmCancelButton, 100, -80);
         quit.gameObject.SetActive(false);
         mm.m_ClosePanel = quit.gameObject;
 
@@ -267,8 +267,8 @@ public static partial class Scenes
         AutoLanguageText rl = rt.gameObject.AddComponent<AutoLanguageText>();
         rl.textCN = "喜欢这个游戏吗？给我们评个分吧！";
         rl.textEN = "Enjoying the game? Please rate us!";
-        Btn("RateYesButton", rp, rate.OnYesBtn).GetComponent<RectTransform>().anchoredPosition = new Vector2(-100, -80);
-        Btn("RateNoButton", rp, rate.OnNoBtn).GetComponent<RectTransform>().anchoredPosition = new Vector2(100, -80);
+        Btn("RateYesButton", rp, rate.OnYesBtn, -100, -80);
+        Btn("RateNoButton", rp, rate.OnNoBtn, 100, -80);
         rate.m_RateUI = rp.gameObject;
         rp.gameObject.SetActive(false);
 
@@ -289,8 +289,7 @@ public static partial class Scenes
 
     static Button BottomBtn(string name, Transform parent, Action onClick, float x)
     {
-        Button b = Btn(name, parent, onClick);
-        b.GetComponent<RectTransform>().anchoredPosition = new Vector2(x, -560);
+        Button b = Btn(name, parent, onClick, x, -560);
         b.gameObject.AddComponent<BottomButtonEffect>().m_EffectImageObject = UI(name + "Effect", b.transform).gameObject;
         return b;
     }
@@ -348,8 +347,7 @@ public static partial class Scenes
         sp.m_GirlPos = UI("ProgressGirl", sp.m_Progress.transform, 40, 40, -280, 0);
         lp.m_StageProgress = sp;
         SkipAnimationButtonController skip = UI("SkipAnimation", ui).gameObject.AddComponent<SkipAnimationButtonController>();
-        skip.m_Button = Btn("SkipAnimationButton", skip.transform, skip.OnSkipAnimationButton).gameObject;
-        skip.m_Button.GetComponent<RectTransform>().anchoredPosition = new Vector2(260, -560);
+        skip.m_Button = Btn("SkipAnimationButton", skip.transform, skip.OnSkipAnimationButton, 260, -560).gameObject;
         return lp;
     }
 

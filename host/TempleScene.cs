@@ -72,7 +72,6 @@ public static partial class Scenes
         RectTransform ui = Canvas("TempleUICanvas", null);
         tm.m_ProverbText = Txt("ProverbText", ui);
         tm.m_ProverbText.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 450);
-        tm.m_ReturnButton = Btn("ReturnButton", ui, tm.OnReturnButton).gameObject;
-        tm.m_ReturnButton.GetComponent<RectTransform>().anchoredPosition = new Vector2(-280, 560);
+        tm.m_ReturnButton = Btn("ReturnButton", ui, tm.OnReturnButton, -280, 560).gameObject;
     }
 }
