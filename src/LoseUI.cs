@@ -74,6 +74,7 @@ public class LoseUI : MonoBehaviour {
                             m_Page2.SetActive(true);
                         }));
 
+        m_P2_LevelText.text = GameLogic.mInstance.mCurLevel.ToString();
         m_P2_ScoreText.text = GameLogic.mInstance.mScore.ToString();
         m_P2_HighScoreText.text = GlobalData.HighScore.ToString();
 

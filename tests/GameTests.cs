@@ -162,6 +162,7 @@ public class GameTests
         Assert.Contains("P1_LevelText", Screen("LosePage1"));
         Harness.Run("click P1_RechallengeButton", "wait 2");
         Assert.Contains("P2_HighScoreText  text=\"12\"", Screen("LosePage2"));
+        Assert.Contains("P2_LevelText  text=\"1\"", Screen("LosePage2"));
         Harness.Run("click P2_RechallengeButton", "wait 3");
         Assert.Equal(1, GL.mCurLevel);
         Assert.Equal(0, GL.mScore);
