@@ -72,6 +72,7 @@ public class ShopItem_UpgradeBottle : MonoBehaviour
             m_OwnedText.SetActive(mOwned);
         }
         int cnt = GlobalData.GetIapWatchAdCount(mIapRefName);
+        m_WatchVideoCountText.text = Mathf.Max(0, iapData.mWatchAdCount - cnt).ToString();
         m_WatchBtn.interactable = AdManager.IsAwardedAdValid();
     }
 

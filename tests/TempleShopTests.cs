@@ -46,9 +46,12 @@ public class TempleShopTests
         Harness.Fresh();
         Load("Menu");
         Harness.Run("click ShopButton");
+        Assert.Contains("UpgradeBottleWatchButton/WatchCount  text=\"2\"", Player.Dump("WatchCount"));
         Assert.Contains("Sound BuySucc", Watch("UpgradeBottleWatchButton", Needed("BottleLv2")));
         Assert.Equal(2, GlobalData.MagicBottleLevel);
         Assert.True(Achieved("BottleLevel2"));
+        Watch("UpgradeBottleWatchButton", 1);
+        Assert.Contains("UpgradeBottleWatchButton/WatchCount  text=\"2\"", Player.Dump("WatchCount"));
 
         Load("Game");
         Assert.Equal("Lv.2(+10%)", TextOf("BottleLevelText"));
@@ -67,6 +70,7 @@ public class TempleShopTests
         Assert.True(AdManager.IsAdOff);
         Assert.Equal(2, GlobalData.MagicBottleLevel);
         Assert.Equal(Needed("RemoveAd"), GlobalData.GetIapWatchAdCount("RemoveAd"));
+        Assert.Equal(1, GlobalData.GetIapWatchAdCount("BottleLv3"));
     }
 
     [Fact]
