@@ -1,7 +1,9 @@
 // The data tool: the tables it writes from Xml/ are the ones the game loads (J1 reads them back through StaticDataMgr).
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Xml.Linq;
 using Xunit;
 
 public class DataTableTests
@@ -32,5 +34,13 @@ public class DataTableTests
         {
             Assert.Equal(File.ReadAllBytes(table), File.ReadAllBytes(Path.Combine(work, "Resources", "Xml", Path.GetFileName(table))));
         }
+    }
+
+    // The board is built once per Game scene (passing a level refills it), so every level gives it one size.
+    [Fact]
+    public void EveryLevelGivesTheBoardOneSize()
+    {
+        XElement level = XDocument.Load(Path.Combine(AppContext.BaseDirectory, "Xml", "Level.xml")).Root;
+        Assert.Single(level.Elements("Row").Select(row => (string)row.Attribute("mStage")).Distinct());
     }
 }

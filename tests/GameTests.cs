@@ -35,10 +35,10 @@ public class GameTests
     // Links 1, 2, 3 of one colour at the bottom left (score 6) and waits for the refill.
     static string Link3(EColorType color = EColorType.Red)
     {
-        Set(5, 0, color, 1);
-        Set(5, 1, color, 2);
-        Set(4, 1, color, 3);
-        return Harness.Run("drag Flower_5_0 Flower_5_1 Flower_4_1", "wait 3");
+        Set(6, 0, color, 1);
+        Set(6, 1, color, 2);
+        Set(5, 1, color, 3);
+        return Harness.Run("drag Flower_6_0 Flower_6_1 Flower_5_1", "wait 3");
     }
 
     // Runs out of moves and closes the add-move panel.
@@ -100,11 +100,11 @@ public class GameTests
     public void J10_PlayALevel()
     {
         Play();
-        Assert.Equal(6, B.FlowerList.Count);
-        Flower a = Set(5, 0, EColorType.Red, 1);
-        Set(5, 1, EColorType.Red, 2);
-        Set(4, 1, EColorType.Blue, 3);
-        Harness.Run("drag Flower_5_0 Flower_5_1", "drag Flower_5_0 Flower_5_1 Flower_4_1", "wait 1");
+        Assert.Equal(7, B.FlowerList.Count);
+        Flower a = Set(6, 0, EColorType.Red, 1);
+        Set(6, 1, EColorType.Red, 2);
+        Set(5, 1, EColorType.Blue, 3);
+        Harness.Run("drag Flower_6_0 Flower_6_1", "drag Flower_6_0 Flower_6_1 Flower_5_1", "wait 1");
         Assert.True(a != null && GL.mLeftMoves == 20);
         Link3();
         Assert.True(a == null && Full());
@@ -242,14 +242,14 @@ public class GameTests
     public void J17_SpecialFlowers()
     {
         Play();
-        Set(5, 3, EColorType.Red, 1);
-        Set(5, 4, EColorType.Red, 2);
-        Set(5, 5, EColorType.Red, 3);
-        Set(4, 4, EColorType.None, 0, EFlowerType.Stone);
-        Set(4, 3, EColorType.Blue, 2, EFlowerType.BubbleFlower);
+        Set(6, 3, EColorType.Red, 1);
+        Set(6, 4, EColorType.Red, 2);
+        Set(6, 5, EColorType.Red, 3);
+        Set(5, 4, EColorType.None, 0, EFlowerType.Stone);
+        Set(5, 3, EColorType.Blue, 2, EFlowerType.BubbleFlower);
         Flower bug = Set(0, 0, EColorType.Blue, 1, EFlowerType.LadyBugFlower);
         Flower sw = Set(2, 1, EColorType.Green, 2, EFlowerType.SwitchFlower);
-        Harness.Run("drag Flower_5_3 Flower_5_4 Flower_5_5", "wait 5");
+        Harness.Run("drag Flower_6_3 Flower_6_4 Flower_6_5", "wait 5");
         Assert.Equal(0, Count(EFlowerType.Stone));
         Assert.Equal(0, Count(EFlowerType.BubbleFlower));
         Assert.Equal(1, Count(EFlowerType.LadyBugFlower));
@@ -261,7 +261,7 @@ public class GameTests
     [Fact]
     public void J18_DeadBoard()
     {
-        Play();
+        Play(1, 14);
         FillBoard(EColorType.None);
         Assert.Contains("Board is dead", Link3(EColorType.Green));
         Assert.False(B.IsDead());
@@ -432,7 +432,7 @@ public class GameTests
             Set(5, c, EColorType.None, 0, EFlowerType.SuperFlower);
         }
         Harness.Run("drag Flower_5_0 Flower_5_1 Flower_5_2", "wait 4");
-        Assert.Equal(420, GL.mScore);
+        Assert.Equal(550, GL.mScore);
         Assert.True(Full());
     }
 
