@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Time, Debug, Random, Resources and assets, attributes, Application,
+// Stand-in for the Unity engine: Time, Debug, Random, Resources and assets, audio, vibration, attributes, Application,
 // PlayerPrefs, SceneManager, Screen, Input, GUI and the Android Java bridge.
 using System;
 using System.Collections.Generic;
@@ -52,6 +52,18 @@ namespace UnityEngine
     public sealed class Texture2D : Object { }
 
     public sealed class AudioClip : Object { }
+
+    // No speaker: a played clip is printed.
+    public sealed class AudioSource : Behaviour
+    {
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) => Console.Out.WriteLine("Sound " + clip.name + " volume " + volume);
+    }
+
+    // No motor: a vibration is printed.
+    public static class Handheld
+    {
+        public static void Vibrate() => Console.Out.WriteLine("Vibrate");
+    }
 
     public sealed class Mesh : Object { }
 
