@@ -42,10 +42,11 @@ public static partial class Scenes
         Player.RegisterScene("Game", BuildGame);
     }
 
-    // A watch-an-ad panel (hidden), closing through its FadeOut.
+    // A watch-an-ad panel (hidden) over a full-screen background, closing through its FadeOut.
     static WatchAdToDoPanel GWatchPanel(string name, Transform parent)
     {
-        WatchAdToDoPanel p = UI(name + "Panel", parent, 600, 500).gameObject.AddComponent<WatchAdToDoPanel>();
+        WatchAdToDoPanel p = UI(name + "Panel", parent, 720, 1280).gameObject.AddComponent<WatchAdToDoPanel>();
+        p.gameObject.AddComponent<Image>();
         p.gameObject.AddComponent<FadeOut>();
         p.m_WatchAdBtn = Btn(name + "WatchButton", p.transform, p.OnWatchAdBtn);
         p.m_AdBtnGlowAnim = UI(name + "Glow", p.m_WatchAdBtn.transform).gameObject.AddComponent<Animation>();
@@ -97,7 +98,7 @@ public static partial class Scenes
         GS_Result result = Add<GS_Result>("GS_Result", gl.transform);
         result.gameObject.SetActive(false);
 
-        // Unity's screen-space-camera canvas: UI in world units in front of the camera (100 px a unit).
+        // A world-space canvas: UI in world units in front of the camera (100 px a unit).
         RectTransform canvas = Canvas("GameCanvas", null);
         canvas.GetComponent<Canvas>().renderMode = RenderMode.WorldSpace;
         canvas.localScale = Vector3.one * 0.01f;
@@ -157,7 +158,7 @@ public static partial class Scenes
         mb.m_BottleTip = Txt("BottleTip", mb.transform).gameObject;
         mb.m_BottleLevelText = Txt("BottleLevelText", mb.transform);
         mb.m_FillEnergyPanel = GWatchPanel("FillEnergy", canvas);
-        Button fill = Btn("FillEnergyButton", mb.transform, mb.OnFillEnergyBtn, 0, 120);
+        Button fill = Btn("FillEnergyButton", mb.transform, mb.OnFillEnergyBtn, 0, 40);
         FillEnergyButton fe = fill.gameObject.AddComponent<FillEnergyButton>();
         fe.m_Button = fill;
         fe.m_ButtonImage = fill.GetComponent<Image>();
@@ -172,11 +173,13 @@ public static partial class Scenes
         gl.m_MovesTextObj = up.m_MovesText.gameObject;
         gl.m_LevelBoard = UI("LevelBoard", canvas, 300, 150).gameObject;
         gl.m_LevelBoardText = Txt("LevelBoardText", gl.m_LevelBoard.transform);
+        gl.m_LevelBoardText.raycastTarget = false;
         gl.m_LevelPassedBoard = Txt("LevelPassedBoard", canvas).gameObject;
         gl.m_AddMovePanel = GWatchPanel("AddMove", canvas);
 
         // Offered after a watch: remove the ads, or the next bottle level once ads are off.
-        IapRecommendPanel iap = UI("IapRecommendPanel", canvas, 640, 700).gameObject.AddComponent<IapRecommendPanel>();
+        IapRecommendPanel iap = UI("IapRecommendPanel", canvas, 720, 1280).gameObject.AddComponent<IapRecommendPanel>();
+        iap.gameObject.AddComponent<Image>();
         iap.gameObject.AddComponent<FadeOut>();
         iap.m_Panel = iap.gameObject;
         iap.m_RemoveAdItem = ShopItemRemoveAd("RecommendItem_RemoveAd", iap.transform, 0, 100);

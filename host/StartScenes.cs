@@ -29,11 +29,13 @@ public static partial class Scenes
         Add<PushNoticeMgr>("PushNoticeMgr", g);
         Add<GameCenterMgr>("GameCenterMgr", g);
         Add<AutoCollect>("AutoCollect", g);
+        Add<UnityEngine.EventSystems.EventSystem>("EventSystem", g);
 
         // Achievements and their page.
         AchievementMgr am = Add<AchievementMgr>("AchievementMgr", g);
         RectTransform ac = Canvas("AchievementCanvas", am.transform);
         AchievementPage page = UI("AchievementPage", ac, 720, 1280).gameObject.AddComponent<AchievementPage>();
+        page.gameObject.AddComponent<Image>();
         page.gameObject.AddComponent<FadeOut>();
         ScrollRect scroll = UI("AchievementScroll", page.transform, 600, 900).gameObject.AddComponent<ScrollRect>();
         scroll.viewport = UI("Viewport", scroll.transform, 600, 900);
@@ -116,6 +118,7 @@ public static partial class Scenes
         RectTransform rect = UI(name, canvas, 600, 160);
         rect.anchorMin = rect.anchorMax = new Vector2(0.5f, 1);
         T panel = rect.gameObject.AddComponent<T>();
+        rect.gameObject.AddComponent<Image>();
         rect.gameObject.AddComponent<Button>().onClick.AddListener(panel.OnTipPanelClicked);
         return panel;
     }
@@ -138,11 +141,13 @@ public static partial class Scenes
     {
         ShopAndMenuMgr sm = Add<ShopAndMenuMgr>("ShopAndMenuMgr", g);
         RectTransform sc = Canvas("ShopCanvas", sm.transform);
-        RectTransform panel = UI("ShopPanel", sc, 640, 1000);
+        RectTransform panel = UI("ShopPanel", sc, 720, 1280);
+        panel.gameObject.AddComponent<Image>();
         panel.gameObject.AddComponent<Animation>();
         sm.m_ShopPanel = panel.gameObject;
 
-        // Shop: both items under the shop buttons; the menu: continue, home and (from level 5) the bottle item.
+        // Over a full-screen background. Shop: both items under the shop buttons; the menu: continue, home and (from
+        // level 5) the bottle item.
         Transform shop = UI("ShopBtns", panel).transform;
         ShopItemRemoveAd("ShopItem_RemoveAd", shop, 0, 200);
         ShopItemUpgradeBottle("ShopItem_UpgradeBottle", shop, 0, -50);
@@ -160,7 +165,8 @@ public static partial class Scenes
         sm.m_AdNotAvailableText = Txt("AdNotAvailableText", panel).gameObject;
         panel.gameObject.SetActive(false);
 
-        RectTransform dlg = UI("ReturnDlg", sc, 500, 300);
+        RectTransform dlg = UI("ReturnDlg", sc, 720, 1280);
+        dlg.gameObject.AddComponent<Image>();
         dlg.gameObject.AddComponent<Animation>();
         Btn("ReturnOkButton", dlg, sm.OnReturnDlgOk);
         Btn("ReturnCancelButton", dlg, sm.OnReturnDlgCancel);

@@ -1,5 +1,6 @@
-// Small helpers: resources, the pointer (mouse button 0 or one finger) and UI positions on screen-space overlay canvases.
+// Small helpers: resources, the pointer (mouse button 0 or one finger) and UI positions on screen.
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 public static class H
 {
@@ -29,10 +30,9 @@ public static class H
         get { return Input.mousePosition; }
     }
 
-    // Nothing ray-casts against the UI, so the pointer is never over a UI object.
     public static bool IsPointerOverUIObject()
     {
-        return false;
+        return EventSystem.current.IsPointerOverGameObject();
     }
 
     public static Canvas GetCanvas(GameObject go)
@@ -40,12 +40,12 @@ public static class H
         return go.GetComponentInParent<Canvas>();
     }
 
-    // On a screen-space overlay canvas a UI object's world position is its screen point; on a world-space one the
-    // camera maps it.
+    // On a screen-space overlay canvas a UI object's world position is its screen point; on any other the camera
+    // maps it.
     public static Vector2 UIPosToScreenPos(GameObject go)
     {
         Canvas canvas = GetCanvas(go);
-        if (canvas != null && canvas.renderMode == RenderMode.WorldSpace)
+        if (canvas != null && canvas.renderMode != RenderMode.ScreenSpaceOverlay)
         {
             return Camera.main.WorldToScreenPoint(go.transform.position);
         }

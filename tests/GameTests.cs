@@ -9,20 +9,33 @@ public class GameTests
     static GameLogic GL { get { return GameLogic.mInstance; } }
     static Board B { get { return GameLogic.mInstance.m_Board; } }
 
-    // Loads the Game scene as the Menu does; returns what it printed.
+    // Loads the Game scene as the Menu does and closes the fill-energy offer a level opens with; returns what it printed.
     static string Load()
     {
-        return Harness.Capture(() => { SceneLoader.LoadScene("Game"); Player.Wait(2); });
+        return Harness.Capture(() =>
+        {
+            SceneLoader.LoadScene("Game");
+            Player.Wait(2);
+            if (GameObject.Find("FillEnergyPanel") != null)
+            {
+                Player.Run("click FillEnergyCloseButton");
+                Player.Wait(1);
+            }
+        });
     }
 
-    // A new install playing the given level on a repeatable board.
-    static GameLogic Play(ushort level = 1, int seed = 1)
+    // A new install playing the given level on a repeatable board, its tutorials seen unless asked for; returns what
+    // it printed.
+    static string Play(ushort level = 1, int seed = 1, bool tutorials = false)
     {
         Harness.Fresh();
+        foreach (GuideMgr.Guide g in GameObject.Find("GuideMgr").GetComponent<GuideMgr>().m_Guides)
+        {
+            CryptoPrefs.SetBool("guide_" + g.m_GuideName, !tutorials);
+        }
         GlobalData.CurLevel = level;
         Random.InitState(seed);
-        Load();
-        return GL;
+        return Load();
     }
 
     static Flower Set(int row, int col, EColorType color, int number = 1, EFlowerType type = EFlowerType.Normal)
@@ -206,7 +219,8 @@ public class GameTests
     [Fact]
     public void J15_MagicBottleItems()
     {
-        MagicBottle mb = Play().m_MagicBottle;
+        Play();
+        MagicBottle mb = GL.m_MagicBottle;
         Harness.Run("click AddMoveTipButton");
         Assert.Contains("BottleTip", Screen("BottleTip"));
         Harness.Run("click AddMoveTipButton");
@@ -270,11 +284,14 @@ public class GameTests
     [Fact]
     public void J19_Tutorials()
     {
-        Play();
+        Play(1, 1, true);
         Assert.Contains("GuideText", Screen("GuideText"));
+        Link3();
+        Assert.True(GL.mLeftMoves == 20 && GL.mScore == 0);
         Harness.Run("wait 1", "click GuideScreenButton", "wait 2");
         Assert.DoesNotContain("GuideText", Screen("GuideText"));
         Link3();
+        Assert.True(GL.mLeftMoves == 19 && GL.mScore == 6);
         Assert.Contains("GuideText", Screen("GuideText"));
         Harness.Run("wait 1", "click GuideScreenButton", "wait 2");
         Load();
@@ -285,11 +302,16 @@ public class GameTests
     public void J20_PauseMenu()
     {
         Play(5);
+        int moves = GL.mLeftMoves;
         Harness.Run("click PauseButton", "wait 1");
         Assert.Contains("ContinueButton", Screen("ShopPanel"));
         Assert.Contains("MenuItem_UpgradeBottle", Screen("ShopPanel"));
+        Link3();
+        Assert.True(GL.mLeftMoves == moves && GL.mScore == 0);
         Harness.Run("click ContinueButton", "wait 2");
         Assert.DoesNotContain("ContinueButton", Screen("ShopPanel"));
+        Link3();
+        Assert.True(GL.mLeftMoves == moves - 1 && GL.mScore == 6);
         Harness.Run("click PauseButton", "wait 1", "click HomeButton", "click ReturnOkButton", "wait 3");
         Assert.Equal("Menu", SceneManager.GetActiveScene().name);
     }
@@ -316,9 +338,7 @@ public class GameTests
     [Fact]
     public void J24_LevelEventsReachAnalytics()
     {
-        Harness.Fresh();
-        Random.InitState(1);
-        string shown = Load() + Lose() + Harness.Run("click P1_AdRevivalButton", "wait 4");
+        string shown = Play() + Lose() + Harness.Run("click P1_AdRevivalButton", "wait 4");
         GL.mRedScore = GL.mBlueScore = GL.mYellowScore = 0;
         GL.mGreenScore = 1;
         shown += Link3(EColorType.Green);
@@ -330,8 +350,7 @@ public class GameTests
     [Fact]
     public void J25_HighScoreReachesLeaderboard()
     {
-        Harness.Fresh();
-        string shown = Load() + Lose();
+        string shown = Play() + Lose();
         Assert.Equal(6, GlobalData.HighScore);
         Assert.Contains("[PlayGames] ReportScore 6 to com.dorriza.flowerlink.highscore", shown);
         Assert.Contains("Score report success:True", shown);

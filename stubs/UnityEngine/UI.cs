@@ -1,6 +1,8 @@
-// Stand-in for the Unity engine: the UI components (data holders, no drawing or ray casting) and UnityEvent.
+// Stand-in for the Unity engine: the UI components (data holders, no drawing), UnityEvent and the event system's
+// pointer test against the UI on screen.
 using System.Collections.Generic;
 using UnityEngine.Events;
+using UnityEngine.UI;
 
 namespace UnityEngine.Events
 {
@@ -26,7 +28,25 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         public Color color { get; set; } = Color.white;
+        public bool raycastTarget { get; set; } = true;
         public virtual void SetNativeSize() { }
+
+        // Whether the screen point lies in this graphic's rect, seen through its canvas (other than a screen-space
+        // overlay, a canvas is mapped to the screen through the camera).
+        internal bool Hit(Vector2 p)
+        {
+            Canvas canvas = GetComponentInParent<Canvas>();
+            if (!raycastTarget || !enabled || !gameObject.activeInHierarchy || gameObject.IsTemplate || canvas == null || !canvas.enabled) return false;
+            Rect r = rectTransform.rect;
+            Vector2 a = ToScreen(canvas, r.min), b = ToScreen(canvas, r.min + r.size);
+            return p.x >= Mathf.Min(a.x, b.x) && p.x <= Mathf.Max(a.x, b.x) && p.y >= Mathf.Min(a.y, b.y) && p.y <= Mathf.Max(a.y, b.y);
+        }
+
+        Vector2 ToScreen(Canvas canvas, Vector2 local)
+        {
+            Vector3 w = transform.TransformPoint(local);
+            return canvas.renderMode == RenderMode.ScreenSpaceOverlay ? w : Camera.main.WorldToScreenPoint(w);
+        }
     }
 
     public abstract class MaskableGraphic : Graphic { }
@@ -93,5 +113,30 @@ namespace UnityEngine.UI
         public Vector2 referenceResolution { get; set; } = new Vector2(800, 600);
         public float matchWidthOrHeight { get; set; }
         public float scaleFactor { get; set; } = 1;
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    public class EventSystem : MonoBehaviour
+    {
+        // The first active event system, as Camera.main finds the camera.
+        public static EventSystem current
+        {
+            get {
+                foreach (GameObject go in Engine.sObjects)
+                    if (go.activeInHierarchy && !go.IsTemplate && go.GetComponent<EventSystem>() is EventSystem e && e.enabled) return e;
+                return null;
+            }
+        }
+
+        // The pointer is over a GameObject when an active graphic that is a raycast target lies under it.
+        public bool IsPointerOverGameObject()
+        {
+            foreach (GameObject go in Engine.sObjects)
+                foreach (Component c in go.mComponents)
+                    if (c is Graphic g && g.Hit(Input.mousePosition)) return true;
+            return false;
+        }
     }
 }
