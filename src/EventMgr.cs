@@ -34,11 +34,10 @@ public class EventMgr : MonoBehaviour
         if (!sHandlers.TryGetValue(name, out list))
             return;
 
-        // Walks a copy, so handlers may add or remove handlers; one removed meanwhile, or whose object is
-        // destroyed, is skipped.
+        // Walks a copy, so handlers may add or remove handlers; one removed meanwhile is skipped.
         foreach (EventCallBack handler in list.ToArray())
         {
-            if (list.Contains(handler) && !(handler.Target is Object && (Object)handler.Target == null))
+            if (list.Contains(handler))
             {
                 handler(param);
             }
