@@ -52,10 +52,10 @@ public static partial class Scenes
         return t;
     }
 
-    // A screen-space canvas; under a parent (at the origin) it is placed as the engine places root canvases.
+    // A screen-space overlay canvas (the engine fits a root canvas to the screen).
     public static RectTransform Canvas(string name, Transform parent)
     {
-        RectTransform rect = UI(name, parent, 720, 1280, parent != null ? 360 : 0, parent != null ? 640 : 0);
+        RectTransform rect = UI(name, parent, 720, 1280);
         rect.gameObject.AddComponent<Canvas>();
         return rect;
     }

@@ -65,14 +65,31 @@ public static partial class Scenes
         return it;
     }
 
-    static StageProgressController GProgress(string name, Transform parent)
+    // The stage progress bar of the level map and the lose page.
+    static StageProgressController GProgress(string name, Transform parent, float y = 0)
     {
-        StageProgressController sp = UI(name, parent, 600, 60).gameObject.AddComponent<StageProgressController>();
+        StageProgressController sp = UI(name, parent, 600, 60, 0, y).gameObject.AddComponent<StageProgressController>();
         sp.m_Progress = UI(name + "Bar", sp.transform, 600, 60).gameObject;
         sp.m_StartPos = UI(name + "Start", sp.m_Progress.transform, 10, 10, -280, 0);
         sp.m_EndPos = UI(name + "End", sp.m_Progress.transform, 10, 10, 280, 0);
         sp.m_GirlPos = UI(name + "Girl", sp.m_Progress.transform, 40, 40, -280, 0);
         return sp;
+    }
+
+    // A lose page over its full-screen background mask: level, revival by ad or payment, rechallenge (hidden).
+    static RectTransform GLosePage(LoseUI lose, int n, Action onRechallenge)
+    {
+        string prefix = "P" + n + "_";
+        RectTransform page = UI("LosePage" + n, lose.transform, 720, 1280);
+        page.gameObject.AddComponent<Animation>();
+        page.gameObject.AddComponent<Image>();
+        Txt(prefix + "LevelText", page);
+        Btn(prefix + "AdRevivalButton", page, lose.OnWatchRevivalBtn, -150, -200);
+        Txt(prefix + "AdNotAvailable", page);
+        Btn(prefix + "PayRevivalButton", page, lose.PaymentOnClick, 150, -200);
+        Btn(prefix + "RechallengeButton", page, onRechallenge, 0, -350);
+        page.gameObject.SetActive(false);
+        return page;
     }
 
     static void BuildGame()
@@ -208,33 +225,25 @@ public static partial class Scenes
 
         // Lose pages under the Result state.
         LoseUI lose = UI("LoseUI", Canvas("LoseCanvas", result.transform), 720, 1280).gameObject.AddComponent<LoseUI>();
-        RectTransform p1 = UI("LosePage1", lose.transform, 720, 1280);
-        p1.gameObject.AddComponent<Animation>();
+        RectTransform p1 = GLosePage(lose, 1, lose.OnRechallengeBtnOnPage1);
         lose.m_Page1 = p1.gameObject;
-        lose.m_P1_BgMask = p1.gameObject.AddComponent<Image>();
-        lose.m_P1_LevelText = Txt("P1_LevelText", p1);
+        lose.m_P1_BgMask = p1.GetComponent<Image>();
+        lose.m_P1_LevelText = p1.Find("P1_LevelText").GetComponent<Text>();
         lose.m_P1_LevelProgress = GProgress("P1_LevelProgress", p1);
-        lose.m_P1_AdRevivalBtn = Btn("P1_AdRevivalButton", p1, lose.OnWatchRevivalBtn, -150, -200);
-        lose.m_P1_AdNotAvailable = Txt("P1_AdNotAvailable", p1).gameObject;
-        Btn("P1_PayRevivalButton", p1, lose.PaymentOnClick, 150, -200);
-        Btn("P1_RechallengeButton", p1, lose.OnRechallengeBtnOnPage1, 0, -350);
-        RectTransform p2 = UI("LosePage2", lose.transform, 720, 1280);
-        p2.gameObject.AddComponent<Animation>();
+        lose.m_P1_AdRevivalBtn = p1.Find("P1_AdRevivalButton").GetComponent<Button>();
+        lose.m_P1_AdNotAvailable = p1.Find("P1_AdNotAvailable").gameObject;
+        RectTransform p2 = GLosePage(lose, 2, lose.OnRechallengeBtnOnPage2);
         lose.m_Page2 = p2.gameObject;
-        lose.m_P2_BgMask = p2.gameObject.AddComponent<Image>();
-        lose.m_P2_LevelText = Txt("P2_LevelText", p2);
+        lose.m_P2_BgMask = p2.GetComponent<Image>();
+        lose.m_P2_LevelText = p2.Find("P2_LevelText").GetComponent<Text>();
         lose.m_P2_ScoreText = Txt("P2_ScoreText", p2);
         lose.m_P2_HighScoreText = Txt("P2_HighScoreText", p2);
         lose.m_P2_ScoreTextRed = Txt("P2_RedScoreText", p2);
         lose.m_P2_ScoreTextBlue = Txt("P2_BlueScoreText", p2);
         lose.m_P2_ScoreTextYellow = Txt("P2_YellowScoreText", p2);
         lose.m_P2_ScoreTextGreen = Txt("P2_GreenScoreText", p2);
-        lose.m_P2_AdRevivalBtn = Btn("P2_AdRevivalButton", p2, lose.OnWatchRevivalBtn, -150, -200);
-        lose.m_P2_AdNotAvailable = Txt("P2_AdNotAvailable", p2).gameObject;
-        Btn("P2_PayRevivalButton", p2, lose.PaymentOnClick, 150, -200);
-        Btn("P2_RechallengeButton", p2, lose.OnRechallengeBtnOnPage2, 0, -350);
-        p1.gameObject.SetActive(false);
-        p2.gameObject.SetActive(false);
+        lose.m_P2_AdRevivalBtn = p2.Find("P2_AdRevivalButton").GetComponent<Button>();
+        lose.m_P2_AdNotAvailable = p2.Find("P2_AdNotAvailable").gameObject;
         lose.gameObject.SetActive(false);
         result.m_GameLoseUI = lose.gameObject;
     }

@@ -257,10 +257,7 @@ public static partial class Scenes
         setup.gameObject.SetActive(false);
 
         RectTransform quit = UI("ClosePanel", canvas, 500, 300);
-        Text ask = Txt("QuitText", quit);
-        AutoLanguageText lang = ask.gameObject.AddComponent<AutoLanguageText>();
-        lang.textCN = "确定要退出游戏吗？";
-        lang.textEN = "Quit the game?";
+        LangTxt("QuitText", quit, "确定要退出游戏吗？", "Quit the game?");
         Btn("QuitOkButton", quit, mm.OnDoubleConfirmButton, -100, -80);
         Btn("QuitCancelButton", quit, mm.OnDoubleConfirmCancelButton, 100, -80);
         quit.gameObject.SetActive(false);
@@ -269,10 +266,7 @@ public static partial class Scenes
         RateMgr rate = Add<RateMgr>("RateMgr");
         RectTransform rp = UI("RatePanel", canvas, 500, 300);
         rp.gameObject.AddComponent<Animation>();
-        Text rt = Txt("RateText", rp);
-        AutoLanguageText rl = rt.gameObject.AddComponent<AutoLanguageText>();
-        rl.textCN = "喜欢这个游戏吗？给我们评个分吧！";
-        rl.textEN = "Enjoying the game? Please rate us!";
+        LangTxt("RateText", rp, "喜欢这个游戏吗？给我们评个分吧！", "Enjoying the game? Please rate us!");
         Btn("RateYesButton", rp, rate.OnYesBtn, -100, -80);
         Btn("RateNoButton", rp, rate.OnNoBtn, 100, -80);
         rate.m_RateUI = rp.gameObject;
@@ -291,6 +285,14 @@ public static partial class Scenes
 
         mm.m_LevelUI = BuildLevelPage(canvas).gameObject;
         mm.m_LevelUI.SetActive(false);
+    }
+
+    // A Text that shows textCN or textEN by the phone's language.
+    static void LangTxt(string name, Transform parent, string textCN, string textEN)
+    {
+        AutoLanguageText lang = Txt(name, parent).gameObject.AddComponent<AutoLanguageText>();
+        lang.textCN = textCN;
+        lang.textEN = textEN;
     }
 
     static Button BottomBtn(string name, Transform parent, Action onClick, float x)
@@ -346,12 +348,7 @@ public static partial class Scenes
         lp.m_PosCalculateHelperObj = Obj("PosCalculateHelper", content);
 
         RectTransform ui = Canvas("LevelCanvas", lp.transform);
-        StageProgressController sp = UI("StageProgress", ui, 600, 60, 0, 560).gameObject.AddComponent<StageProgressController>();
-        sp.m_Progress = UI("ProgressBar", sp.transform, 600, 60).gameObject;
-        sp.m_StartPos = UI("ProgressStart", sp.m_Progress.transform, 10, 10, -280, 0);
-        sp.m_EndPos = UI("ProgressEnd", sp.m_Progress.transform, 10, 10, 280, 0);
-        sp.m_GirlPos = UI("ProgressGirl", sp.m_Progress.transform, 40, 40, -280, 0);
-        lp.m_StageProgress = sp;
+        lp.m_StageProgress = GProgress("StageProgress", ui, 560);
         SkipAnimationButtonController skip = UI("SkipAnimation", ui).gameObject.AddComponent<SkipAnimationButtonController>();
         skip.m_Button = Btn("SkipAnimationButton", skip.transform, skip.OnSkipAnimationButton, 260, -560).gameObject;
         return lp;

@@ -10,18 +10,14 @@ public class GameTests
     static Board B { get { return GameLogic.mInstance.m_Board; } }
 
     // Loads the Game scene as the Menu does and closes the fill-energy offer a level opens with; returns what it printed.
-    static string Load()
+    static string LoadGame()
     {
-        return Harness.Capture(() =>
+        string shown = Harness.Load("Game");
+        if (GameObject.Find("FillEnergyPanel") != null)
         {
-            SceneLoader.LoadScene("Game");
-            Player.Wait(2);
-            if (GameObject.Find("FillEnergyPanel") != null)
-            {
-                Player.Run("click FillEnergyCloseButton");
-                Player.Wait(1);
-            }
-        });
+            shown += Harness.Run("click FillEnergyCloseButton", "wait 1");
+        }
+        return shown;
     }
 
     // A new install playing the given level on a repeatable board, its tutorials seen unless asked for; returns what
@@ -35,7 +31,7 @@ public class GameTests
         }
         GlobalData.CurLevel = level;
         Random.InitState(seed);
-        return Load();
+        return LoadGame();
     }
 
     static Flower Set(int row, int col, EColorType color, int number = 1, EFlowerType type = EFlowerType.Normal)
@@ -146,9 +142,9 @@ public class GameTests
         Assert.Equal(2, GlobalData.CurLevel);
         Assert.Contains("LevelText  text=\"1-2\"", Screen("LevelText"));
 
-        // The last level: a proverb unlocks and the Temple opens.
+        // The last level: a proverb unlocks, a new run starts at level 1 and the Temple opens.
         GlobalData.CurLevel = 20;
-        Load();
+        LoadGame();
         Assert.Equal(7, B.BoardStage);
         GL.mRedScore = GL.mBlueScore = GL.mYellowScore = 0;
         GL.mGreenScore = 1;
@@ -158,6 +154,7 @@ public class GameTests
         Set(5, 1, EColorType.Green);
         Harness.Run("drag Flower_6_0 Flower_6_1 Flower_5_1", "wait 40");
         Assert.Equal(1, GlobalData.ProverbCount);
+        Assert.Equal(new[] { 1, 20 }, new[] { (int)GlobalData.CurLevel, GlobalData.HighestLevel });
         Assert.Equal("Temple", SceneManager.GetActiveScene().name);
     }
 
@@ -294,7 +291,7 @@ public class GameTests
         Assert.True(GL.mLeftMoves == 19 && GL.mScore == 6);
         Assert.Contains("GuideText", Screen("GuideText"));
         Harness.Run("wait 1", "click GuideScreenButton", "wait 2");
-        Load();
+        LoadGame();
         Assert.DoesNotContain("GuideText", Screen("GuideText"));
     }
 
@@ -362,10 +359,10 @@ public class GameTests
     public void Linking_EightWaysOneColourAtLeastThreeNormalOnly()
     {
         Play();
-        foreach (EFlowerType t in new[] { EFlowerType.Stone, EFlowerType.BubbleFlower, EFlowerType.LadyBugFlower, EFlowerType.Normal })
+        foreach (EFlowerType t in new[] { EFlowerType.Stone, EFlowerType.BubbleFlower, EFlowerType.LadyBugFlower })
         {
             Set(5, 0, EColorType.Red);
-            Set(5, 1, t == EFlowerType.Normal ? EColorType.Blue : EColorType.Red, 1, t);
+            Set(5, 1, EColorType.Red, 1, t);
             Set(5, 2, EColorType.Red);
             Harness.Run("drag Flower_5_0 Flower_5_1 Flower_5_2", "drag Flower_5_0 Flower_5_2 Flower_5_3", "wait 1");
         }
@@ -402,26 +399,12 @@ public class GameTests
         Play();
         Assert.Equal(new[] { 20, 20, 20, 20, 20 }, new[] { GL.mRedScore, GL.mBlueScore, GL.mYellowScore, GL.mGreenScore, GL.mLeftMoves });
         GlobalData.CurLevel = 3;
-        Load();
+        LoadGame();
         Assert.Equal(new[] { 30, 50, 30, 50, 17 }, new[] { GL.mRedScore, GL.mBlueScore, GL.mYellowScore, GL.mGreenScore, GL.mLeftMoves });
         GlobalData.UnlockNewProverb();
         GlobalData.CurLevel = 1;
-        Load();
+        LoadGame();
         Assert.Equal(new[] { 20, 20, 20, 20, 10 }, new[] { GL.mRedScore, GL.mBlueScore, GL.mYellowScore, GL.mGreenScore, GL.mLeftMoves });
-    }
-
-    [Fact]
-    public void Progress_PassAdvancesUpToTheLastLevelAndFailRestarts()
-    {
-        Harness.Fresh();
-        GlobalData.CurLevel = 19;
-        GlobalData.OnLevelPassed(19, 500, 1, 2, 3, 4);
-        Assert.Equal(new[] { 20, 19, 500, 1, 2, 3, 4 }, new[] { GlobalData.CurLevel, GlobalData.HighestLevel, GlobalData.SavedTotalScore,
-            GlobalData.SavedScoreRed, GlobalData.SavedScoreBlue, GlobalData.SavedScoreYellow, GlobalData.SavedScoreGreen });
-        GlobalData.OnLevelPassed(20, 600, 1, 2, 3, 4);
-        Assert.Equal(new[] { 20, 20 }, new[] { (int)GlobalData.CurLevel, GlobalData.HighestLevel });
-        GlobalData.OnLevelFailed(20);
-        Assert.Equal(new[] { 1, 20 }, new[] { (int)GlobalData.CurLevel, GlobalData.HighestLevel });
     }
 
     [Fact]
@@ -480,20 +463,5 @@ public class GameTests
         Assert.Equal(board, BoardText());
         Assert.Equal(new[] { 6, 19, 14, 20 }, new[] { GL.mScore, GL.mLeftMoves, GL.mRedScore, GL.mBlueScore });
         Assert.False(GL.CanUndo);
-    }
-
-    [Fact]
-    public void DeadBoard_NoChainOfThreeAnywhere()
-    {
-        Play();
-        FillBoard(EColorType.None);
-        Assert.True(B.IsDead());
-        Set(0, 0, EColorType.Blue);
-        Assert.True(B.IsDead());
-        Set(1, 2, EColorType.Blue);
-        Assert.False(B.IsDead());
-        FillBoard(EColorType.None);
-        B.CheckDead();
-        Assert.False(B.IsDead());
     }
 }

@@ -2,6 +2,7 @@
 using System;
 using System.IO;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -32,6 +33,26 @@ public class Harness : StaticData.StaticDataMgr
     {
         NewPhone();
         return Launch(seconds);
+    }
+
+    // Loads the scene as the game does and runs it for a while; returns what the phone printed.
+    public static string Load(string scene, float seconds = 2)
+    {
+        return Capture(() =>
+        {
+            SceneLoader.LoadScene(scene);
+            Player.Wait(seconds);
+        });
+    }
+
+    public static GameObject Go(string name)
+    {
+        return GameObject.Find(name);
+    }
+
+    public static string TextOf(string name)
+    {
+        return Go(name).GetComponent<Text>().text;
     }
 
     // Types the commands; returns what the phone printed.

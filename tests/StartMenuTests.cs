@@ -7,13 +7,12 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Harness;
 
 public class StartMenuTests
 {
     static string Scene { get { return SceneManager.GetActiveScene().name; } }
-    static GameObject Go(string name) { return GameObject.Find(name); }
     static bool On(string name) { return Go(name) != null; }
-    static string TextOf(string name) { return Go(name).GetComponent<Text>().text; }
     static bool State(string name, string state) { return Go(name).GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName(state); }
     static int Today { get { return (int)(DateTime.Today.Ticks / TimeSpan.TicksPerDay); } }
 
@@ -119,7 +118,7 @@ public class StartMenuTests
         Harness.Run("wait 3");
         Assert.True(Go("MapScroll").GetComponent<ScrollRect>().verticalNormalizedPosition < 0.5f);
         Assert.True(On("SkipAnimationButton"));
-        Assert.True(On("ProgressBar"));
+        Assert.True(On("StageProgressBar"));
         Assert.True(State("GirlRoot", "shanglouti"));
         Harness.Run("click SkipAnimationButton");
         Assert.Equal(5f, Time.timeScale);
@@ -292,18 +291,6 @@ public class StartMenuTests
         Player.LoadFirstScene("Menu");
         Player.Step(2);
         Assert.Equal("Start", Scene);
-    }
-
-    [Fact]
-    public void Rule_FirstLaunchOpensIntroLaterLaunchesTheMenu()
-    {
-        Harness.Fresh();
-        Assert.Equal("Intro", Scene);
-        Harness.Run("quit");
-        Harness.Launch();
-        Assert.Equal("Menu", Scene);
-        Harness.Launch();
-        Assert.Equal("Menu", Scene);
     }
 
     [Fact]

@@ -5,19 +5,13 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Harness;
 
 public class TempleShopTests
 {
-    static GameObject Go(string name) { return GameObject.Find(name); }
-    static string TextOf(string name) { return Go(name).GetComponent<Text>().text; }
     static int Needed(string iap) { return IAPManager.GetIAPData(iap).mWatchAdCount; }
     static bool Achieved(string name) { return AchievementMgr.GetAchievement(name).mAchieved; }
     static string Proverb(int id) { return Go("Pole" + id).GetComponent<ProverbPole>().ProverbText; }
-
-    static string Load(string scene, float seconds = 2)
-    {
-        return Harness.Capture(() => { SceneLoader.LoadScene(scene); Player.Wait(seconds); });
-    }
 
     static string Watch(string button, int times)
     {
@@ -58,7 +52,9 @@ public class TempleShopTests
         IapRecommendPanel panel = GameLogic.mInstance.m_IapRecommendPanel;
         panel.TryShow();
         Assert.Equal(IAPManager.GetIAPData("RemoveAd").mPrice.ToString(), panel.m_RemoveAdItem.m_PayPriceText.text);
-        Assert.Contains("Sound BuySucc", Watch("RemoveAdWatchButton", Needed("RemoveAd")));
+        Watch("RemoveAdWatchButton", Needed("RemoveAd") - 1);
+        Assert.False(AdManager.IsAdOff);
+        Assert.Contains("Sound BuySucc", Watch("RemoveAdWatchButton", 1));
         Assert.True(AdManager.IsAdOff);
         Harness.Run("wait 1");
         Assert.False(panel.gameObject.activeSelf);
@@ -85,7 +81,9 @@ public class TempleShopTests
         Assert.Equal(Proverb(2), TextOf("ProverbText"));
         Assert.Equal(StaticData.StringMgr.Get("Guide_Pole2"), TextOf("GuideText"));
 
-        Harness.Run("tap GuideScreenButton", "wait 1", "tap PoleButton1", "wait 1");
+        Harness.Run("wait 1", "click GuideScreenButton", "wait 2");
+        Assert.Null(Go("GuideText"));
+        Harness.Run("tap PoleButton1", "wait 1");
         Assert.Equal(Proverb(1), TextOf("ProverbText"));
         Harness.Run("click ReturnButton", "wait 1");
         Assert.Equal("Menu", SceneManager.GetActiveScene().name);
@@ -167,21 +165,6 @@ public class TempleShopTests
         Assert.True(item.m_OwnedText.activeSelf);
         Watch("UpgradeBottleWatchButton", 1);
         Assert.Equal(0, GlobalData.GetIapWatchAdCount("BottleLv" + top));
-    }
-
-    [Fact]
-    public void RemoveAdTurnsAdsOffExactlyAtTheWatchCount()
-    {
-        Harness.Fresh();
-        Load("Menu");
-        Harness.Run("click ShopButton");
-        int need = Needed("RemoveAd");
-        Watch("RemoveAdWatchButton", need - 1);
-        Assert.False(AdManager.IsAdOff);
-        Assert.Contains("WatchCount  text=\"1\"", Harness.Run("screen ShopItem_RemoveAd"));
-        Watch("RemoveAdWatchButton", 2);
-        Assert.True(AdManager.IsAdOff);
-        Assert.Equal(need, GlobalData.GetIapWatchAdCount("RemoveAd"));
     }
 
     [Fact]

@@ -35,7 +35,7 @@ namespace UnityEngine.UI
         // overlay, a canvas is mapped to the screen through the camera).
         internal bool Hit(Vector2 p)
         {
-            Canvas canvas = GetComponentInParent<Canvas>();
+            Canvas canvas = gameObject.GetComponentInParent<Canvas>();
             if (!raycastTarget || !enabled || !gameObject.activeInHierarchy || gameObject.IsTemplate || canvas == null || !canvas.enabled) return false;
             Rect r = rectTransform.rect;
             Vector2 a = ToScreen(canvas, r.min), b = ToScreen(canvas, r.min + r.size);
