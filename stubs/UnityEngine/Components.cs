@@ -27,7 +27,6 @@ namespace UnityEngine
             get => mParent != null ? mParent.rotation * mLocalRotation : mLocalRotation;
             set => mLocalRotation = mParent != null ? Quaternion.Inverse(mParent.rotation) * value : value;
         }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => mParent != null ? Vector3.Scale(mParent.lossyScale, mLocalScale) : mLocalScale;
         public Vector3 TransformPoint(Vector3 v)
         {

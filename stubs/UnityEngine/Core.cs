@@ -27,7 +27,6 @@ namespace UnityEngine
         public static void Destroy(Object obj, float t) => Engine.Destroy(obj, t);
         public static void DestroyObject(Object obj, float t = 0) => Engine.Destroy(obj, t);
         public static T Instantiate<T>(T original) where T : Object => (T)Engine.Instantiate(original);
-        public static Object Instantiate(Object original) => Engine.Instantiate(original);
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -43,7 +42,6 @@ namespace UnityEngine
         internal readonly List<Component> mComponents = new List<Component>();
         internal bool mActiveSelf = true, mTemplate, mDontDestroy;
         internal int mDepth;
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             mName = name;
@@ -51,7 +49,6 @@ namespace UnityEngine
             mComponents.Add(mTransform);
             Engine.Register(this);
         }
-        public GameObject(string name, params Type[] components) : this(name) { foreach (Type t in components) AddComponent(t); }
         public Transform transform => mTransform;
         public GameObject gameObject => this;
         public bool activeSelf => mActiveSelf;
@@ -114,14 +111,9 @@ namespace UnityEngine
         public GameObject gameObject => mGameObject;
         public Transform transform => mGameObject.mTransform;
         public override string name { get => mGameObject.name; set => mGameObject.name = value; }
-        public Component GetComponent(Type type) => mGameObject.GetComponent(type);
         public T GetComponent<T>() => mGameObject.GetComponent<T>();
-        public T[] GetComponents<T>() => mGameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => mGameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => mGameObject.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => mGameObject.GetComponentInParent<T>();
-        public void SendMessage(string methodName) => mGameObject.SendMessage(methodName);
-        public void SendMessage(string methodName, object value) => mGameObject.SendMessage(methodName, value);
     }
 
     public class Behaviour : Component
@@ -138,13 +130,11 @@ namespace UnityEngine
     {
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.mDone = true; }
-        public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in Engine.sCoroutines) if (c.mOwner == this && c.mRoutine == routine) c.mDone = true; }
         public void StopAllCoroutines() => Engine.StopCoroutines(this);
         public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, 0);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
         public void CancelInvoke() { foreach (Engine.Invocation i in Engine.sInvokes) if (i.mOwner == this) i.mDone = true; }
         public void CancelInvoke(string methodName) { foreach (Engine.Invocation i in Engine.sInvokes) if (i.mOwner == this && i.mName == methodName) i.mDone = true; }
-        public bool IsInvoking(string methodName) => Engine.sInvokes.Exists(i => !i.mDone && i.mOwner == this && i.mName == methodName);
     }
 
     public class YieldInstruction { }

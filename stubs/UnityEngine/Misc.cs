@@ -39,17 +39,13 @@ namespace UnityEngine
     {
         internal byte[] mBytes = new byte[0];
         public byte[] bytes => mBytes;
-        public string text => System.Text.Encoding.UTF8.GetString(mBytes);
     }
 
     // Every sprite is 100x100 px at 100 px per unit.
     public sealed class Sprite : Object
     {
         public Rect rect => new Rect(0, 0, 100, 100);
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { mName = texture != null ? texture.name : "" };
     }
-
-    public sealed class Texture2D : Object { }
 
     public sealed class AudioClip : Object { }
 
@@ -116,7 +112,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class TextAreaAttribute : Attribute
     {
-        public TextAreaAttribute() { }
         public TextAreaAttribute(int minLines, int maxLines) { }
     }
 
@@ -137,34 +132,17 @@ namespace UnityEngine
     // Kept in the file named by the environment variable UNITY_PLAYERPREFS (default PlayerPrefs.txt).
     public static class PlayerPrefs
     {
-        static Dictionary<string, object> sPrefs;
+        static Dictionary<string, string> sPrefs;
         static string FileName => Environment.GetEnvironmentVariable("UNITY_PLAYERPREFS") is string s && s != "" ? s : "PlayerPrefs.txt";
-        static Dictionary<string, object> Prefs
-        {
-            get {
-                if (sPrefs != null) return sPrefs;
-                sPrefs = new Dictionary<string, object>();
-                if (File.Exists(FileName))
-                    foreach (var kv in System.Text.Json.JsonSerializer.Deserialize<Dictionary<string, string[]>>(File.ReadAllText(FileName)))
-                        sPrefs[kv.Key] = kv.Value[0] == "int" ? int.Parse(kv.Value[1], CultureInfo.InvariantCulture)
-                            : kv.Value[0] == "float" ? float.Parse(kv.Value[1], CultureInfo.InvariantCulture) : (object)kv.Value[1];
-                return sPrefs;
-            }
-        }
+        static Dictionary<string, string> Prefs => sPrefs ??= File.Exists(FileName)
+            ? System.Text.Json.JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(FileName)) : new Dictionary<string, string>();
         internal static void Reload() { sPrefs = null; }
-        public static int GetInt(string key, int defaultValue = 0) => Prefs.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0) => Prefs.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => Prefs.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
-        public static void SetInt(string key, int value) { Prefs[key] = value; }
-        public static void SetFloat(string key, float value) { Prefs[key] = value; }
+        public static string GetString(string key, string defaultValue = "") => Prefs.TryGetValue(key, out string v) ? v : defaultValue;
         public static void SetString(string key, string value) { Prefs[key] = value; }
         public static bool HasKey(string key) => Prefs.ContainsKey(key);
         public static void Save()
         {
-            Dictionary<string, string[]> d = new Dictionary<string, string[]>();
-            foreach (var kv in Prefs)
-                d[kv.Key] = new[] { kv.Value is int ? "int" : kv.Value is float ? "float" : "string", Convert.ToString(kv.Value, CultureInfo.InvariantCulture) };
-            File.WriteAllText(FileName, System.Text.Json.JsonSerializer.Serialize(d, new System.Text.Json.JsonSerializerOptions { WriteIndented = true }));
+            File.WriteAllText(FileName, System.Text.Json.JsonSerializer.Serialize(Prefs, new System.Text.Json.JsonSerializerOptions { WriteIndented = true }));
         }
     }
 
@@ -209,7 +187,6 @@ namespace UnityEngine
     public class AndroidJavaObject
     {
         internal Type mType;
-        internal object mObject;
         internal AndroidJavaObject() { }
         internal static Type FindClass(string name)
         {
@@ -219,26 +196,18 @@ namespace UnityEngine
             }
             throw new AndroidJavaException("java.lang.ClassNotFoundException: " + name);
         }
-        static object[] Unwrap(object[] args)
+        public void CallStatic(string name, params object[] args)
         {
             args = args ?? new object[0];
-            object[] r = new object[args.Length];
-            for (int i = 0; i < args.Length; i++) r[i] = args[i] is AndroidJavaObject j ? j.mObject : args[i];
-            return r;
-        }
-        object Call(string name, object[] args)
-        {
-            args = Unwrap(args);
             const BindingFlags f = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static;
             MethodInfo m = null;
             foreach (MethodInfo mi in mType.GetMethods(f))
                 if (mi.Name == name && mi.GetParameters().Length == args.Length && (m == null || Fits(mi, args))) m = mi;
             if (m == null) throw new AndroidJavaException("java.lang.NoSuchMethodError: no method with name='" + name + "' in class " + mType.FullName);
             try {
-                return m.Invoke(null, BindingFlags.Default, null, args, CultureInfo.InvariantCulture);
+                m.Invoke(null, BindingFlags.Default, null, args, CultureInfo.InvariantCulture);
             } catch (TargetInvocationException e) {
                 ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-                return null;
             }
         }
         static bool Fits(MethodInfo m, object[] args)
@@ -246,24 +215,6 @@ namespace UnityEngine
             ParameterInfo[] p = m.GetParameters();
             for (int i = 0; i < p.Length; i++) if (args[i] != null && !p[i].ParameterType.IsInstanceOfType(args[i])) return false;
             return true;
-        }
-        static T As<T>(object v)
-        {
-            if (v == null) return default;
-            if (typeof(T) == typeof(AndroidJavaObject) && !(v is AndroidJavaObject)) return (T)(object)new AndroidJavaObject { mType = v.GetType(), mObject = v };
-            if (v is T t) return t;
-            return (T)Convert.ChangeType(v, typeof(T), CultureInfo.InvariantCulture);
-        }
-        public void CallStatic(string methodName, params object[] args) => Call(methodName, args);
-        public T CallStatic<T>(string methodName, params object[] args) => As<T>(Call(methodName, args));
-        public T GetStatic<T>(string fieldName)
-        {
-            const BindingFlags f = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static;
-            FieldInfo fi = mType.GetField(fieldName, f);
-            if (fi != null) return As<T>(fi.GetValue(null));
-            PropertyInfo pi = mType.GetProperty(fieldName, f);
-            if (pi != null) return As<T>(pi.GetValue(null));
-            throw new AndroidJavaException("java.lang.NoSuchFieldError: no static field with name='" + fieldName + "' in class " + mType.FullName);
         }
     }
 
