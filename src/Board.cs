@@ -171,7 +171,7 @@ public class Board : MonoBehaviour {
                 if( flowerSnapshot == null && flower != null )
                 {
                     mFlowerList[row][col] = null;
-                    Destroy(flower);
+                    Destroy(flower.gameObject);
                     continue;
                 }
                 else if( flowerSnapshot != null && flower == null )

@@ -928,6 +928,10 @@ public class GameLogic : LogicStateMachine
         mBlueScore = tempGameState.mBlueScore;
         mYellowScore = tempGameState.mYellowScore;
         mGreenScore = tempGameState.mGreenScore;
+        mRedAddupScore = tempGameState.mRedAddupScore;
+        mBlueAddupScore = tempGameState.mBlueAddupScore;
+        mYellowAddupScore = tempGameState.mYellowAddupScore;
+        mGreenAddupScore = tempGameState.mGreenAddupScore;
 
         //回复步数
         mLeftMoves = tempGameState.mLeftMoves;

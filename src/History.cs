@@ -14,6 +14,10 @@ public class History
         gameStateSnap.mBlueScore = GameLogic.mInstance.mBlueScore;
         gameStateSnap.mYellowScore = GameLogic.mInstance.mYellowScore;
         gameStateSnap.mGreenScore = GameLogic.mInstance.mGreenScore;
+        gameStateSnap.mRedAddupScore = GameLogic.mInstance.mRedAddupScore;
+        gameStateSnap.mBlueAddupScore = GameLogic.mInstance.mBlueAddupScore;
+        gameStateSnap.mYellowAddupScore = GameLogic.mInstance.mYellowAddupScore;
+        gameStateSnap.mGreenAddupScore = GameLogic.mInstance.mGreenAddupScore;
 
         gameStateSnap.mLeftMoves = GameLogic.mInstance.mLeftMoves;
         gameStateSnap.mUsedMoves = GameLogic.mInstance.mUsedMoves;
@@ -88,6 +92,10 @@ public class GameStateSnapshot
     public int mBlueScore;
     public int mYellowScore;
     public int mGreenScore;
+    public int mRedAddupScore;
+    public int mBlueAddupScore;
+    public int mYellowAddupScore;
+    public int mGreenAddupScore;
 
     public int mLeftMoves;
     public int mUsedMoves;

@@ -1,4 +1,5 @@
 // The Game scene: the jobs of play (J10-J21, J24, J25) driven through the player, then the rules they rest on.
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -154,7 +155,7 @@ public class GameTests
         Set(5, 1, EColorType.Green);
         Harness.Run("drag Flower_6_0 Flower_6_1 Flower_5_1", "wait 40");
         Assert.Equal(1, GlobalData.ProverbCount);
-        Assert.Equal(new[] { 1, 20 }, new[] { (int)GlobalData.CurLevel, GlobalData.HighestLevel });
+        Assert.Equal(new[] { 1, 20, 0 }, new[] { (int)GlobalData.CurLevel, GlobalData.HighestLevel, GlobalData.SavedTotalScore });
         Assert.Equal("Temple", SceneManager.GetActiveScene().name);
     }
 
@@ -209,6 +210,7 @@ public class GameTests
         Assert.Equal(20, GL.mLeftMoves);
         Assert.Equal(0, GL.mScore);
         Assert.Equal(20, GL.mRedScore);
+        Assert.Equal(0, GL.mRedAddupScore);
         Assert.Equal(0, GL.m_MagicBottle.CurPetals);
         Assert.False(Interactable("UndoButton"));
     }
@@ -463,5 +465,10 @@ public class GameTests
         Assert.Equal(board, BoardText());
         Assert.Equal(new[] { 6, 19, 14, 20 }, new[] { GL.mScore, GL.mLeftMoves, GL.mRedScore, GL.mBlueScore });
         Assert.False(GL.CanUndo);
+
+        // A slot that the snapshot leaves empty takes its flower off the board.
+        B.LoadFromSnapshot(new List<List<GameStateSnapshot.FlowerSnapshot>> { new List<GameStateSnapshot.FlowerSnapshot> { null } });
+        Harness.Run("wait 0.1");
+        Assert.Null(GameObject.Find("Flower_0_0"));
     }
 }
