@@ -269,6 +269,7 @@ public class GlobalData : MonoBehaviour
     public static void StartNewGame()
     {
         sCurLevel = 1;
+        sSavedTotalScore = 0;
         sSavedScoreRed = 0;
         sSavedScoreGreen = 0;
         sSavedScoreYellow = 0;
