@@ -43,4 +43,22 @@ public class DataTableTests
         XElement level = XDocument.Load(Path.Combine(AppContext.BaseDirectory, "Xml", "Level.xml")).Root;
         Assert.Single(level.Elements("Row").Select(row => (string)row.Attribute("mStage")).Distinct());
     }
+
+    // A text record may hold more strings than the two languages the game shows.
+    [Fact]
+    public void StringsRecordReadsEveryString()
+    {
+        MemoryStream stream = new MemoryStream();
+        BinaryWriter writer = new BinaryWriter(stream);
+        writer.Write((ushort)1);
+        writer.Write("Notice1");
+        writer.Write((ushort)3);
+        writer.Write("a");
+        writer.Write("b");
+        writer.Write("c");
+        stream.Position = 0;
+        StaticData.Data.StringsData data = new StaticData.Data.StringsData();
+        data.ReadFromStream(new BinaryReader(stream));
+        Assert.Equal(new[] { "a", "b", "c" }, data.mStrings);
+    }
 }

@@ -19,6 +19,7 @@ namespace StaticData.Data
             // A ushort count comes before the strings. ReadString reads each one as a
             // length-prefixed UTF-8 value, so records vary in size.
             var sentenceNum = br.ReadUInt16();
+            mStrings = new string[Mathf.Max(mStrings.Length, sentenceNum)];
             for (ushort i = 0; i < sentenceNum; ++i)
             {
                 mStrings[i] = br.ReadString();
