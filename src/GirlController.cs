@@ -21,11 +21,22 @@ public class GirlController : MonoBehaviour
             m_GirlRoot.SetActive(true);
     }
 
+    // Shows the girl again if a stopped walk was in the middle of turning round.
+    void EndTurn()
+    {
+        if (m_GirlRoot != null && m_GirlTurnAnim)
+        {
+            m_GirlRoot.SetActive(true);
+            m_GirlTurnAnim.gameObject.SetActive(false);
+        }
+    }
+
     public void WalkToPos(Vector3[] toPosList, Action moveFinshAction = null, float moveSpeedScale = 1.0f)
     {
         if (mMoveProcess != null)
         {
             StopCoroutine(mMoveProcess);
+            EndTurn();
         }
         float speed = 0.9f * moveSpeedScale * UIAdapter.ScreenRatioChangedValue;
         mMoveProcess = StartCoroutine(_MoveProcess(toPosList, speed, moveFinshAction));
@@ -127,6 +138,7 @@ public class GirlController : MonoBehaviour
         if (mMoveProcess != null)
         {
             StopCoroutine(mMoveProcess);
+            EndTurn();
         }
         mMoveProcess = null;
         m_GirlAnimator.CrossFade("stand", 0.05f);
@@ -137,6 +149,7 @@ public class GirlController : MonoBehaviour
         if (mMoveProcess != null)
         {
             StopCoroutine(mMoveProcess);
+            EndTurn();
         }
         mMoveProcess = null;
         m_GirlAnimator.CrossFade("diandeng", 0.05f);
@@ -147,6 +160,7 @@ public class GirlController : MonoBehaviour
         if (mMoveProcess != null)
         {
             StopCoroutine(mMoveProcess);
+            EndTurn();
         }
         mMoveProcess = null;
         m_GirlAnimator.CrossFade("stand_lookup", 0.2f);

@@ -87,7 +87,13 @@ public class StartMenuTests
         Harness.Run("click GuideScreenButton", "wait 2");
         Assert.Equal("Menu", Scene);
 
+        // Stopped while she turns round, the girl shows again.
         Harness.Fresh(3);
+        GirlController girl = Go("Girl").GetComponent<GirlController>();
+        girl.WalkToPos(new[] { new Vector3(-6, -3, 0) });
+        Harness.Run("wait 0.1");
+        girl.Stand();
+        Assert.True(On("GirlRoot") && !On("GirlTurn"));
         Harness.Run("click SkipButton");
         Assert.Equal("Menu", Scene);
     }
