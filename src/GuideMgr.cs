@@ -112,6 +112,7 @@ public class GuideMgr : MonoBehaviour {
 
     void OnDisable() {
         mInstance = null;
+        m_InvisibleFullScreenButton.onClick.RemoveAllListeners();
     }
 
 
@@ -167,9 +168,9 @@ public class GuideMgr : MonoBehaviour {
         lastGuide.mFinishAction = showFinishAction;
 
         foreach (var guide in guides) {
-            // A guide that is already waiting is skipped, but the rest of the chain is still
-            // added.
-            if (mInstance.mQueuedGuides.Contains(guide)) {
+            // A guide that is already waiting or showing is skipped, but the rest of the chain is
+            // still added.
+            if (mInstance.mQueuedGuides.Contains(guide) || guide == mInstance.mCurGuide) {
                 Debug.LogError("Guide Already exists in queue:" + guideName);
                 continue;
             }
@@ -215,6 +216,7 @@ public class GuideMgr : MonoBehaviour {
         mHilightedObjectCopy = CreateObjectCopy(highlightedObject, m_BlackMask.gameObject);
 
         if (mHilightedObjectCopy != null && !mHilightedObjectCopy.activeInHierarchy) {
+            mCanCloseAfterTime = 0.0f;
             OnGuideClicked();
             return;
         }
@@ -291,6 +293,7 @@ public class GuideMgr : MonoBehaviour {
             }
         } else {
             m_TextBoard.SetActive(true);
+            m_Text.color = new Color(m_Text.color.r, m_Text.color.g, m_Text.color.b, 1.0f);
         }
     }
 
@@ -489,7 +492,7 @@ public class GuideMgr : MonoBehaviour {
             newObj.transform.localPosition = oriObject.transform.localPosition;
             newObj.transform.localScale = oriObject.transform.localScale;
             newObj.transform.localRotation = oriObject.transform.localRotation;
-            newObj.transform.parent = toParentObj.transform;
+            newObj.transform.SetParent(toParentObj.transform, false);
         }
         return newObj;
     }

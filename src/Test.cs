@@ -85,12 +85,12 @@ public class Test : MonoBehaviour
         }
         else
         {
-            // A non-UI object copies the original's local position, scale and rotation before it
-            // is reparented.
+            // A non-UI object keeps the original's local position, scale and rotation under its
+            // new parent.
             copyObj.transform.localPosition = oriObject.transform.localPosition;
             copyObj.transform.localScale = oriObject.transform.localScale;
             copyObj.transform.localRotation = oriObject.transform.localRotation;
-            copyObj.transform.parent = toParentObj.transform;
+            copyObj.transform.SetParent(toParentObj.transform, false);
         }
 
         return copyObj;

@@ -13,6 +13,7 @@ namespace UnityEngine.Events
     {
         internal List<UnityAction> mCalls = new List<UnityAction>();
         public void AddListener(UnityAction call) { mCalls.Add(call); }
+        public void RemoveAllListeners() { mCalls.Clear(); }
         public void Invoke() { foreach (UnityAction a in mCalls.ToArray()) a(); }
     }
 }
