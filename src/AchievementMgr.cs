@@ -37,6 +37,7 @@ public class AchievementMgr : MonoBehaviour
             // Dictionary.Add throws if two records share a ref name.
             mAchievementDic.Add(ac.mName, ac);
         }
+        EventMgr.FireEvent("AchievementUnreadStateChagned", HasUnreadItems);
        
     }
 

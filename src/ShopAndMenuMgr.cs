@@ -31,6 +31,12 @@ public class ShopAndMenuMgr : MonoBehaviour
         EventMgr.AddEventHandler("BottleLevelChanged", ShowPurchaseSuccessTip);
     }
 
+    void OnDestroy()
+    {
+        EventMgr.RemoveEventHandler("AdOff", ShowPurchaseSuccessTip);
+        EventMgr.RemoveEventHandler("BottleLevelChanged", ShowPurchaseSuccessTip);
+    }
+
     void ShowPurchaseSuccessTip(object param = null)
     {
         m_PurchaseSuccTip.SetActive(false);
