@@ -38,7 +38,7 @@ public class HuaWeiMgr : MonoBehaviour, IAPPluginInterface
         if (mJavaClass != null)
         {
             float price = yuanPrice * 100;
-            int priceFen = (int)price;
+            int priceFen = (int)(price + 0.5f);
             mJavaClass.CallStatic("Pay", payType, priceFen, productName, productDesc, callBackObj, callBackkMsg);
         }
     }

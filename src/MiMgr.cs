@@ -36,7 +36,7 @@ public class MiMgr : MonoBehaviour, IAPPluginInterface
 		if (mJavaClass != null)
 		{
 			float price = yuanPrice*100;
-			int priceToInt = (int)price;
+			int priceToInt = (int)(price + 0.5f);
 			mJavaClass.CallStatic("Pay", payType, priceToInt, productName, productDesc, callBackObj, callBackkMsg);
 		}
 	}

@@ -37,7 +37,7 @@ public class MzMgr : MonoBehaviour, IAPPluginInterface
 		if (mJavaClass != null)
 		{
 			float price = yuanPrice*100;
-			int priceToInt = (int)price;
+			int priceToInt = (int)(price + 0.5f);
 			mJavaClass.CallStatic("Pay", payType, priceToInt, productName, productDesc, callBackObj, callBackkMsg);
 		}
 	}
