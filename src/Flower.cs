@@ -360,7 +360,7 @@ public class Flower : MonoBehaviour
         ladybug.transform.parent = null;
         m_SpecialRoot = null;
         mMainType = EFlowerType.Normal;
-        mIsNumberIncreased = false;
+        NumberIncreased = false;
         return ladybug;
     }
 

@@ -11,8 +11,9 @@ public class TextOnlyTipPanel : TipPanelBase {
 	{
 		RectTransform rectTrans = this.transform as RectTransform;
 		Vector3 anchoredPos = rectTrans.anchoredPosition3D;
-		float panelHalfHeight = rectTrans.rect.height;
+		float panelHalfHeight = rectTrans.rect.height / 2;
 		anchoredPos.y = panelHalfHeight;
+		rectTrans.anchoredPosition3D = anchoredPos;
 	}
 	
 	void OnDisable()
