@@ -46,10 +46,10 @@ public class AchievementPage : MonoBehaviour
 		List<Achievement> list = AchievementMgr.GetSortedList();
 		foreach (Achievement achievement in list) {
 			if (mItemList.Count <= totalCount) {
-				AchievementItem temp = Object.Instantiate(m_AchievementItemSample);
-				mItemList.Add(temp.GetComponent<AchievementItem>());
-				temp.name = "achievement" + totalCount;
-				RectTransform rectTrans = temp.transform as RectTransform;
+				AchievementItem newItem = Object.Instantiate(m_AchievementItemSample);
+				mItemList.Add(newItem.GetComponent<AchievementItem>());
+				newItem.name = "achievement" + totalCount;
+				RectTransform rectTrans = newItem.transform as RectTransform;
 				rectTrans.transform.SetParent(m_ContentRoot);
 				rectTrans.localScale = sampleRectTrans.localScale;
 				rectTrans.offsetMax = sampleRectTrans.offsetMax;

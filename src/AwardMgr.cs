@@ -12,7 +12,7 @@ public class AwardMgr : MonoBehaviour
 	public Text m_AwardCount;
 	public Button m_ClamAwardButton;
 
-	private bool mStarClaimAnim;
+	private bool mStartClaimAnim;
 
 	void Start ()
 	{
@@ -22,7 +22,7 @@ public class AwardMgr : MonoBehaviour
 	public void OnClaimBtn()
 	{
 		m_ClamAwardButton.interactable = false;
-		mStarClaimAnim = true;
+		mStartClaimAnim = true;
 	}
 
 	public void OnCloseBtn()
@@ -55,7 +55,7 @@ public class AwardMgr : MonoBehaviour
 
 	private IEnumerator AddItemProcess(int dayNumber, System.Action addItemAction)
 	{
-		while (!mStarClaimAnim) {
+		while (!mStartClaimAnim) {
 			yield return new WaitForSeconds(0.1f);
 		}
 		if (dayNumber < 1 || dayNumber > m_AwardDayIconList.Length) {

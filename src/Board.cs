@@ -199,7 +199,7 @@ public class Board : MonoBehaviour {
     }
 
 
-    private bool mCallBack1Called = false;
+    private bool mAddScoreCallBackCalled = false;
 
 	void Update () {
         if( mOperateMode == EOperateMode.None )
@@ -614,7 +614,7 @@ public class Board : MonoBehaviour {
         {
             yield break;
         }
-        mCallBack1Called = false;
+        mAddScoreCallBackCalled = false;
         EColorType colorType = SelectedFlowerColorType;
         int superFlowerCnt = SuperFlowerCountInSelection;
         int comboFlowerCount = mSelectedFlowerList.Count;
@@ -684,7 +684,7 @@ public class Board : MonoBehaviour {
                 {
                     StartCoroutine(_ComboFlyEffectProcess("ComboFlyUp", "NumberCircleHit", flower.transform.position, flyUpEffectEndPos, () => {
                         mOnComboCallBack_AddScore(colorType, score, true);
-                        mCallBack1Called = true;
+                        mAddScoreCallBackCalled = true;
                     }));
                 }
                 else
@@ -710,7 +710,7 @@ public class Board : MonoBehaviour {
                 StartCoroutine(_ComboFlyEffectProcess("ComboFlyDown", "BottleHit", flowerAvgPos, bttleCenterPos, () =>
                 {
                     mOnComboCallBack_AddScore(colorType, score, true);
-                    mCallBack1Called = true;
+                    mAddScoreCallBackCalled = true;
                 }));
             }
             else
@@ -723,7 +723,7 @@ public class Board : MonoBehaviour {
             if (leftScore == 0)
             {
                 mOnComboCallBack_AddScore(colorType, score, true);
-                mCallBack1Called = true;
+                mAddScoreCallBackCalled = true;
             }
         }
 
@@ -775,7 +775,7 @@ public class Board : MonoBehaviour {
         {
             yield return new WaitForSeconds(1.00f);
         }
-        while (mCallBack1Called == false)
+        while (mAddScoreCallBackCalled == false)
         {
             yield return null;
         }

@@ -41,12 +41,12 @@ public class ClipRect : MonoBehaviour {
 				// The max and min bounds give the top-right and bottom-left pixels. On an 800x600
 				// screen, (500,450) and (100,150) give the rect (0.125, 0.25, 0.5, 0.5).
 				var tr = Camera.main.WorldToScreenPoint(spriteRenderer.bounds.max);
-				var br = Camera.main.WorldToScreenPoint(spriteRenderer.bounds.min);
+				var bl = Camera.main.WorldToScreenPoint(spriteRenderer.bounds.min);
 				var cr = new Rect();
-				cr.x = br.x / width;
-				cr.y = br.y / height;
-				cr.width = (tr.x - br.x) / width;
-				cr.height = (tr.y - br.y) / height; 
+				cr.x = bl.x / width;
+				cr.y = bl.y / height;
+				cr.width = (tr.x - bl.x) / width;
+				cr.height = (tr.y - bl.y) / height; 
 				if (clipRootObj != null){
 					clipRootObj.SetClipScreenRect(cr);
 				}

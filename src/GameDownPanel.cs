@@ -30,8 +30,8 @@ public class GameDownPanel : MonoBehaviour
 
     void UpdateLevelText(object param)
     {
-        int curProverbId = GlobalData.ProverbCount;
-        int curProverb = Mathf.Min(curProverbId + 1, GlobalData.MaxProverbCount);
+        int proverbCount = GlobalData.ProverbCount;
+        int curProverb = Mathf.Min(proverbCount + 1, GlobalData.MaxProverbCount);
         int curLevel = GameLogic.mInstance.mCurLevel;
 
         m_LevelText.text = curProverb.ToString() + "-" + curLevel.ToString();

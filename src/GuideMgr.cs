@@ -464,13 +464,13 @@ public class GuideMgr : MonoBehaviour {
         var newObj = Instantiate(oriObject);
 
         // 把适配MB分辨率的脚本删掉
-        var ajust = newObj.GetComponent<UIAjustForScreen>();
-        if (ajust != null) {
-            Destroy(ajust);
+        var screenAdjust = newObj.GetComponent<UIAjustForScreen>();
+        if (screenAdjust != null) {
+            Destroy(screenAdjust);
         }
-        var ajust2 = newObj.GetComponent<UIAjustForPlatform>();
-        if (ajust2 != null) {
-            Destroy(ajust2);
+        var platformAdjust = newObj.GetComponent<UIAjustForPlatform>();
+        if (platformAdjust != null) {
+            Destroy(platformAdjust);
         }
 
         // UI copies are anchored at the parent's centre, so the value from

@@ -264,19 +264,19 @@ public class Ladybug : MonoBehaviour
 
     public void SetDark()
     {
-        var arr = GetComponentsInChildren<SpriteMeshInstance>();
-        foreach (var arrItem in arr)
+        var meshes = GetComponentsInChildren<SpriteMeshInstance>();
+        foreach (var mesh in meshes)
         {
-            arrItem.color = Color.gray;
+            mesh.color = Color.gray;
         }
     }
 
     public void SetNormal()
     {
-        var arr = GetComponentsInChildren<SpriteMeshInstance>();
-        foreach (var arrItem in arr)
+        var meshes = GetComponentsInChildren<SpriteMeshInstance>();
+        foreach (var mesh in meshes)
         {
-            arrItem.color = Color.white;
+            mesh.color = Color.white;
         }
     }
 }

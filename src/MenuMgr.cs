@@ -102,9 +102,9 @@ public class MenuMgr : MonoBehaviour
         while (cloudColor.a < 1f)
         {
             cloudColor.a += Time.deltaTime;
-            foreach (SpriteRenderer m_cloud in m_Clouds)
+            foreach (SpriteRenderer cloud in m_Clouds)
             {
-                m_cloud.color = cloudColor;
+                cloud.color = cloudColor;
             }
             yield return null;
         }

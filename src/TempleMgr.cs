@@ -31,7 +31,7 @@ public class TempleMgr : MonoBehaviour
     /// True while the character walks; the walk-complete callback clears it and the walk coroutine
     /// polls it.
     /// </summary>
-    private bool mWaking = false;
+    private bool mWalking = false;
     void Start()
     {
         // Forces normal time, because the scroll, the fade and every WaitForSeconds here run on
@@ -49,42 +49,42 @@ public class TempleMgr : MonoBehaviour
             // Cleared at once, so a later entry without a new unlock does not replay the lighting.
             mUnlockNewProverb = false;
             int newestUnlockedProverb = GlobalData.ProverbCount;
-            ProverbPole newestProverb = null;
+            ProverbPole newestPole = null;
             for(int i = 0; i < m_Poles.Length; ++i)
             {
-                var temp = m_Poles[i];
+                var pole = m_Poles[i];
                 // The newest pole, at index ProverbCount - 1, starts dark so the walk can light
                 // it. Example: with 3 proverbs, poles 0 and 1 are lit and pole 2 becomes the
                 // target.
                 bool enable = i < newestUnlockedProverb - 1;
-                temp.Load(enable);
+                pole.Load(enable);
                 if(i == (newestUnlockedProverb - 1))
                 {
-                    newestProverb = temp;
+                    newestPole = pole;
                 }
             }
 
             //延迟把可以收集的贮木架点亮
-            StartCoroutine(GirlEnterAndWalkToPole(newestProverb, true));
+            StartCoroutine(GirlEnterAndWalkToPole(newestPole, true));
         }
         else
         {
            //加载贮木架状态
            int newestUnlockedProverb = GlobalData.ProverbCount;
-           ProverbPole newestProverb = null;
+           ProverbPole newestPole = null;
             for (int i = 0; i < m_Poles.Length; ++i)
             {
-                var temp = m_Poles[i];                
+                var pole = m_Poles[i];                
                 // Lights every unlocked pole and keeps the last lit one as the target; with 0
                 // proverbs the target stays null, so the walk coroutine exits at once.
                 bool enable = i < newestUnlockedProverb;
-                temp.Load(enable);
+                pole.Load(enable);
                 if (enable)
                 {
-                    newestProverb = temp;
+                    newestPole = pole;
                 }
             }
-            StartCoroutine(GirlEnterAndWalkToPole(newestProverb, false));
+            StartCoroutine(GirlEnterAndWalkToPole(newestPole, false));
         }
 
         // With no proverbs there is no walk, so a tip is shown and the scene returns to the menu
@@ -239,13 +239,13 @@ public class TempleMgr : MonoBehaviour
         // Setting the helper's local position and reading back its world position turns the
         // pole-relative stand spot into the world point WalkToPos is given.
         m_AssistantForCalulatePos.transform.localPosition = pole.GetGirlStandLocalPos();
-        mWaking = true;
+        mWalking = true;
         m_Girl.WalkToPos(new Vector3[] { m_AssistantForCalulatePos.transform.position }, ()=>{
-            mWaking = false;
+            mWalking = false;
         }, 1.35f);
-        // Polls every 0.1 s until the walk callback clears mWaking; the coroutine does not move
+        // Polls every 0.1 s until the walk callback clears mWalking; the coroutine does not move
         // past this loop before then.
-        while(mWaking)
+        while(mWalking)
         {
             yield return new WaitForSeconds(0.1f);
         }
