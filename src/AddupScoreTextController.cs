@@ -41,7 +41,7 @@ public class AddupScoreTextController : MonoBehaviour
 		}
 	}
 	
-	public static void OnCombo(int increadedBallCount, EColorType ballType)
+	public static void OnCombo(int increasedBallCount, EColorType ballType)
 	{
 		if (mInstance == null) {
 			return;
@@ -49,11 +49,11 @@ public class AddupScoreTextController : MonoBehaviour
 
 		mInstance.m_ScoreNumberText.text = string.Empty;
 		mInstance.m_ComplimentText.text = string.Empty;
-		if (increadedBallCount == 3) {
+		if (increasedBallCount == 3) {
 			mInstance.m_ComplimentText.text = StaticData.StringMgr.Get("Compliment1");
-		} else if (increadedBallCount >= 4 && increadedBallCount < 6) {
+		} else if (increasedBallCount >= 4 && increasedBallCount < 6) {
 			mInstance.m_ComplimentText.text = StaticData.StringMgr.Get("Compliment2");
-		} else if (increadedBallCount >= 6) {
+		} else if (increasedBallCount >= 6) {
 			mInstance.m_ComplimentText.text = StaticData.StringMgr.Get("Compliment3");
 		}
 		mInstance.m_ComplimentText.color = Board.GetColorValue(ballType);
@@ -63,7 +63,7 @@ public class AddupScoreTextController : MonoBehaviour
 		mInstance.m_ComplimentText.gameObject.SetActive(true);
 		mInstance.Invoke("HideComplimentText", 1f);
 
-		if (increadedBallCount > 0)
+		if (increasedBallCount > 0)
 		{
 			GameObject effectGameObject = null;
 			if (ballType == EColorType.Blue) {

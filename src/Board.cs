@@ -276,7 +276,7 @@ public class Board : MonoBehaviour {
                 {
                     if (flower == null)
                         continue;
-                    if (flower.CointainsPoint(pointerPos))
+                    if (flower.ContainsPoint(pointerPos))
                     {
                         OnPointerOverFlower(flower);
                         break;
@@ -669,7 +669,7 @@ public class Board : MonoBehaviour {
         }
 
         Vector3 flowerAvgPos = Vector3.zero;
-        List<Flower> neibourBubbleFlowerList = new List<Flower>();
+        List<Flower> neighbourBubbleFlowerList = new List<Flower>();
         foreach (Flower flower in mSelectedFlowerList)
         {
             GameObject eff = EffectCreator.CreateEffect(comboEffectName);
@@ -692,7 +692,7 @@ public class Board : MonoBehaviour {
                     StartCoroutine(_ComboFlyEffectProcess("ComboFlyUp", "NumberCircleHit", flower.transform.position, flyUpEffectEndPos, null));
                 }
             }
-            FindNeibourSpecialFlowers(flower, EFlowerType.BubbleFlower, neibourBubbleFlowerList);
+            FindNeighbourSpecialFlowers(flower, EFlowerType.BubbleFlower, neighbourBubbleFlowerList);
 
             mFlowerList[flower.mRow][flower.mCol] = null;
             GameObject.Destroy(flower.gameObject);
@@ -703,11 +703,11 @@ public class Board : MonoBehaviour {
         if (MagicBottle.IsFull == false )
         {
             Vector3 flowerAvgPos3d = flowerAvgPos + new Vector3(0, 0, -1);
-            Vector3 bttleCenterPos = MagicBottle.MagicBottlePos;
-            bttleCenterPos.z = flowerAvgPos3d.z;
+            Vector3 bottleCenterPos = MagicBottle.MagicBottlePos;
+            bottleCenterPos.z = flowerAvgPos3d.z;
             if (leftScore == 0)
             {
-                StartCoroutine(_ComboFlyEffectProcess("ComboFlyDown", "BottleHit", flowerAvgPos, bttleCenterPos, () =>
+                StartCoroutine(_ComboFlyEffectProcess("ComboFlyDown", "BottleHit", flowerAvgPos, bottleCenterPos, () =>
                 {
                     mOnComboCallBack_AddScore(colorType, score, true);
                     mAddScoreCallBackCalled = true;
@@ -715,7 +715,7 @@ public class Board : MonoBehaviour {
             }
             else
             {
-                StartCoroutine(_ComboFlyEffectProcess("ComboFlyDown", "BottleHit", flowerAvgPos, bttleCenterPos, null));
+                StartCoroutine(_ComboFlyEffectProcess("ComboFlyDown", "BottleHit", flowerAvgPos, bottleCenterPos, null));
             }
         }
         else
@@ -730,7 +730,7 @@ public class Board : MonoBehaviour {
         mSelectedFlowerList.Clear();
         m_SelectionLine.positionCount = 0;
 
-        foreach (Flower flower in neibourBubbleFlowerList)
+        foreach (Flower flower in neighbourBubbleFlowerList)
         {
             flower.ChangeFromBubbleFlowerToNormal(UnityEngine.Random.Range(0.3f, 0.5f));
         }
@@ -767,7 +767,7 @@ public class Board : MonoBehaviour {
         }
 
         AddupScoreTextController.OnCombo(increasedCount, colorType);
-        if( neibourBubbleFlowerList.Count == 0 )
+        if( neighbourBubbleFlowerList.Count == 0 )
         {
             yield return new WaitForSeconds(0.65f);
         }
@@ -1186,7 +1186,7 @@ public class Board : MonoBehaviour {
                 {
                     if (flower == null)
                         continue;
-                    if (flower.CointainsPoint(pointerPos))
+                    if (flower.ContainsPoint(pointerPos))
                     {
                         if (flower == mSingleSelection)
                         {
@@ -1261,7 +1261,7 @@ public class Board : MonoBehaviour {
         }
     }
 
-    private void FindNeibourSpecialFlowers( Flower centerFlower, EFlowerType findType, List<Flower> resultList )
+    private void FindNeighbourSpecialFlowers( Flower centerFlower, EFlowerType findType, List<Flower> resultList )
     {
         if( centerFlower.mRow > 0 )
         {
@@ -1452,10 +1452,10 @@ public class Board : MonoBehaviour {
                     continue;
                 }
 
-                List<Flower> linkableList = _GetLinkableNeibours(flower);
+                List<Flower> linkableList = _GetLinkableNeighbours(flower);
                 foreach( Flower childFlower in linkableList )
                 {
-                    List<Flower> childLinkableFlower = _GetLinkableNeibours(childFlower);
+                    List<Flower> childLinkableFlower = _GetLinkableNeighbours(childFlower);
                     if( childLinkableFlower.Contains( flower ) )
                     {
                         childLinkableFlower.Remove(flower);
@@ -1478,7 +1478,7 @@ public class Board : MonoBehaviour {
         }
         return allIsSingle;
     }
-    private List<Flower> _GetLinkableNeibours(Flower centerFlower)
+    private List<Flower> _GetLinkableNeighbours(Flower centerFlower)
     {
         List<Flower> resultFlower = new List<Flower>();
         if ( centerFlower.mMainType != EFlowerType.Normal && centerFlower.mMainType != EFlowerType.SuperFlower)

@@ -146,7 +146,7 @@ public class Flower : MonoBehaviour
     }
 
     // 一个给定的点是否在花朵上
-    public bool CointainsPoint(Vector3 point)
+    public bool ContainsPoint(Vector3 point)
     {
         float radius = m_Petal.bounds.extents.x;
         Vector3 dir = (point - transform.position);
@@ -274,10 +274,10 @@ public class Flower : MonoBehaviour
         }
     }
 
-    public void MoveTo(Vector3 toPosision, float fallTime, float delay = 0f)
+    public void MoveTo(Vector3 toPosition, float fallTime, float delay = 0f)
     {
         iTween.MoveTo(gameObject, iTween.Hash(
-                    "position", toPosision,
+                    "position", toPosition,
                     "time", fallTime,
                     "delay", delay,
                     "easetype", iTween.EaseType.easeOutBounce));

@@ -123,7 +123,7 @@ public class GameLogic : LogicStateMachine
         ChangeState("Game", string.Empty);
     }
 
-    void StartGameFromLevel(ushort fromLevel, int curTotoalScore, int redScore, int blueScore, int greenScore, int yellowScore)
+    void StartGameFromLevel(ushort fromLevel, int curTotalScore, int redScore, int blueScore, int greenScore, int yellowScore)
     {
         Time.timeScale = 1f;
 
@@ -139,7 +139,7 @@ public class GameLogic : LogicStateMachine
 
         mComboCount = 0;
         mAddMoveTimes = 0;
-        mScore = curTotoalScore;
+        mScore = curTotalScore;
         mRedAddupScore = redScore;
         mBlueAddupScore = blueScore;
         mGreenAddupScore = greenScore;

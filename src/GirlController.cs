@@ -31,7 +31,7 @@ public class GirlController : MonoBehaviour
         }
     }
 
-    public void WalkToPos(Vector3[] toPosList, Action moveFinshAction = null, float moveSpeedScale = 1.0f)
+    public void WalkToPos(Vector3[] toPosList, Action moveFinishAction = null, float moveSpeedScale = 1.0f)
     {
         if (mMoveProcess != null)
         {
@@ -39,10 +39,10 @@ public class GirlController : MonoBehaviour
             EndTurn();
         }
         float speed = 0.9f * moveSpeedScale * UIAdapter.ScreenRatioChangedValue;
-        mMoveProcess = StartCoroutine(_MoveProcess(toPosList, speed, moveFinshAction));
+        mMoveProcess = StartCoroutine(_MoveProcess(toPosList, speed, moveFinishAction));
     }
 
-    IEnumerator _MoveProcess(Vector3[] toPosList, float speed, Action moveFinshAction)
+    IEnumerator _MoveProcess(Vector3[] toPosList, float speed, Action moveFinishAction)
     {
         yield return null;
 
@@ -129,8 +129,8 @@ public class GirlController : MonoBehaviour
         yield return new WaitForSeconds(0.1f);
 
         mMoveProcess = null;
-        if (moveFinshAction != null)
-            moveFinshAction();
+        if (moveFinishAction != null)
+            moveFinishAction();
     }
 
     public void Stand()

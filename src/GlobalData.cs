@@ -109,7 +109,7 @@ public class GlobalData : MonoBehaviour
 
     //投放策略
     public static string mLaunchStrategy = null;
-    public static string mNuber = null;
+    public static string mNumber = null;
 
     //iap观看广告计数
     public static Dictionary<string, int> sIapWatchAdCountDic = new Dictionary<string, int>();
@@ -154,7 +154,7 @@ public class GlobalData : MonoBehaviour
     {
         if (number != null)
         {
-            mNuber = number;
+            mNumber = number;
         }
     }
 

@@ -35,7 +35,7 @@ public class GuideMgr : MonoBehaviour {
     /// Clone of the highlighted object, parented under the black mask and destroyed when the guide
     /// closes.
     /// </summary>
-    GameObject mHilightedObjectCopy;
+    GameObject mHighlightedObjectCopy;
     Vector3 mTextBoardInitPos = Vector3.zero;
 
     /// <summary>
@@ -213,17 +213,17 @@ public class GuideMgr : MonoBehaviour {
         } else {
             highlightedObject = mCurGuide.m_HighlightObject;
         }
-        mHilightedObjectCopy = CreateObjectCopy(highlightedObject, m_BlackMask.gameObject);
+        mHighlightedObjectCopy = CreateObjectCopy(highlightedObject, m_BlackMask.gameObject);
 
-        if (mHilightedObjectCopy != null && !mHilightedObjectCopy.activeInHierarchy) {
+        if (mHighlightedObjectCopy != null && !mHighlightedObjectCopy.activeInHierarchy) {
             mCanCloseAfterTime = 0.0f;
             OnGuideClicked();
             return;
         }
 
         // 黑色遮罩上显示高亮对象
-        if (mHilightedObjectCopy != null) {
-            Button btn = mHilightedObjectCopy.GetComponent<Button>();
+        if (mHighlightedObjectCopy != null) {
+            Button btn = mHighlightedObjectCopy.GetComponent<Button>();
             if (btn != null) {
                 // The copy's listeners are replaced, so a tap runs the original button's listeners
                 // and then closes the guide, which lets the player use the real control through
@@ -236,7 +236,7 @@ public class GuideMgr : MonoBehaviour {
                         OnGuideClicked();
                     });
                     m_Hand.SetActive(true);
-                    m_Hand.transform.position = mHilightedObjectCopy.transform.position;
+                    m_Hand.transform.position = mHighlightedObjectCopy.transform.position;
                     // Zero passes the check in OnGuideClicked, so the first tap on the copy closes
                     // the guide.
                     mCanCloseAfterTime = 0.0f;
@@ -322,8 +322,8 @@ public class GuideMgr : MonoBehaviour {
     /// </summary>
     IEnumerator _CloseGuideAnim() {
         // 关闭当前 引导
-        if (mHilightedObjectCopy != null) {
-            Destroy(mHilightedObjectCopy);
+        if (mHighlightedObjectCopy != null) {
+            Destroy(mHighlightedObjectCopy);
         }
 
         foreach (var obj in mCurGuide.m_ActiveObjects) {

@@ -5,7 +5,7 @@ using System;
 public class MiADMgr : MonoBehaviour, IAdMgr
 {
     public static MiADMgr mInstance = null;
-    Action mAwardedAdSuccess, mAwardedAdFailded;
+    Action mAwardedAdSuccess, mAwardedAdFailed;
     Action mInterstitialCloseAction;
     AndroidJavaClass mJavaClass;
 
@@ -43,7 +43,7 @@ public class MiADMgr : MonoBehaviour, IAdMgr
         Debug.Log("!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!ShowAwardedAd");
         mJavaClass.CallStatic("playVideo");
         mAwardedAdSuccess = succAction;
-        mAwardedAdFailded = failedAction;
+        mAwardedAdFailed = failedAction;
     }
     public void PlayToCompleteCallBack()
     {
@@ -68,7 +68,7 @@ public class MiADMgr : MonoBehaviour, IAdMgr
     {
         Debug.Log("!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!ShowInterstitial");
         mAwardedAdSuccess = onCloseAction;
-        mAwardedAdFailded = null;
+        mAwardedAdFailed = null;
         mJavaClass.CallStatic("ShowInterstitial");
     }
 

@@ -5,7 +5,7 @@ public class OppoADMgr : MonoBehaviour, IAdMgr
     public static OppoADMgr mInstance = null;
 
     private System.Action mAwardedAdSuccess = null;
-    private System.Action mAwardedAdFailded = null;
+    private System.Action mAwardedAdFailed = null;
 
     private System.Action mInterstitialCloseAction = null;
 
@@ -43,7 +43,7 @@ public class OppoADMgr : MonoBehaviour, IAdMgr
         Debug.Log("!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!ShowAwardedAd");
         mJavaClass.CallStatic("playVideo");
         mAwardedAdSuccess = succAction;
-        mAwardedAdFailded = failedAction;
+        mAwardedAdFailed = failedAction;
     }
 
     public void PlayToCompleteCallBack()
@@ -71,7 +71,7 @@ public class OppoADMgr : MonoBehaviour, IAdMgr
 
         Debug.Log("!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!ShowInterstitial");
         mAwardedAdSuccess = onCloseAction;
-        mAwardedAdFailded = null;
+        mAwardedAdFailed = null;
         mJavaClass.CallStatic("ShowInterstitial");
 
     }

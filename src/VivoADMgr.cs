@@ -5,7 +5,7 @@ public class VivoADMgr : MonoBehaviour, IAdMgr
     public static VivoADMgr mInstance = null;
 
     private System.Action mAwardedAdSuccess = null;
-    private System.Action mAwardedAdFailded = null;
+    private System.Action mAwardedAdFailed = null;
 
     private System.Action mInterstitialCloseAction = null;
 
@@ -44,7 +44,7 @@ public class VivoADMgr : MonoBehaviour, IAdMgr
         Debug.Log("!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!ShowAwardedAd");
         mJavaClass.CallStatic("playVideo");
         mAwardedAdSuccess = succAction;
-        mAwardedAdFailded = failedAction;
+        mAwardedAdFailed = failedAction;
     }
 
     public void PlayToCompleteCallBack()
@@ -73,7 +73,7 @@ public class VivoADMgr : MonoBehaviour, IAdMgr
 
         Debug.Log("!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!ShowInterstitial");
         mAwardedAdSuccess = onCloseAction;
-        mAwardedAdFailded = null;
+        mAwardedAdFailed = null;
         mJavaClass.CallStatic("ShowNativeAD");
     }
 
