@@ -47,10 +47,10 @@ public class AchievementPage : MonoBehaviour
 		foreach (Achievement achievement in list) {
 			if (mItemList.Count <= totalCount) {
 				AchievementItem newItem = Object.Instantiate(m_AchievementItemSample);
-				mItemList.Add(newItem.GetComponent<AchievementItem>());
+				mItemList.Add(newItem);
 				newItem.name = "achievement" + totalCount;
 				RectTransform rectTrans = newItem.transform as RectTransform;
-				rectTrans.transform.SetParent(m_ContentRoot);
+				rectTrans.SetParent(m_ContentRoot);
 				rectTrans.localScale = sampleRectTrans.localScale;
 				rectTrans.offsetMax = sampleRectTrans.offsetMax;
 				rectTrans.offsetMin = sampleRectTrans.offsetMin;

@@ -738,7 +738,7 @@ public class Board : MonoBehaviour {
         if (increasedCount >= 5 && hasSuperFlower == false )
         {
             //create a SuperFlower
-            Flower superFlower = CreateFlower(lastFlowerRow, lastFlowerCol, EFlowerType.SuperFlower, GameLogic.mInstance.mCurLevelData);
+            CreateFlower(lastFlowerRow, lastFlowerCol, EFlowerType.SuperFlower, GameLogic.mInstance.mCurLevelData);
             yield return new WaitForSeconds(0.1f);
         }
 

@@ -34,7 +34,7 @@ public class ClipObj : MonoBehaviour {
 		// branch.
 		for (var i=0 ; i<gameObject.transform.childCount ; i++){
 			var child = gameObject.transform.GetChild(i).gameObject;
-			var co = child.GetComponent<ClipObj>();;
+			var co = child.GetComponent<ClipObj>();
 			if (co != null){
 				co.SetClipScreenRect(rect);
 			}

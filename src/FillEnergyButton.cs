@@ -39,7 +39,7 @@ public class FillEnergyButton : MonoBehaviour {
                 m_Button.interactable = true;
             }
 
-            m_Progress.value = mCDTime / (float)CD_Time;
+            m_Progress.value = mCDTime / CD_Time;
         }
 	}
 

@@ -77,7 +77,7 @@ public class Flower : MonoBehaviour
             mColorType = EColorType.None;
             m_FlowerRoot.SetActive(false);
             GameObject loadObj = H.GetResource("Stone", "Prefabs") as GameObject;
-            m_SpecialRoot = Instantiate(loadObj) as GameObject;
+            m_SpecialRoot = Instantiate(loadObj);
             m_SpecialRoot.transform.parent = transform;
             m_SpecialRoot.transform.localPosition = Vector3.zero;
             m_SpecialRoot.name = "Stone";
@@ -86,7 +86,7 @@ public class Flower : MonoBehaviour
         {
             m_FlowerRoot.SetActive(false);
             GameObject loadObj = H.GetResource("BubbleFlower", "Prefabs") as GameObject;
-            m_SpecialRoot = Instantiate(loadObj) as GameObject;
+            m_SpecialRoot = Instantiate(loadObj);
             m_SpecialRoot.transform.parent = transform;
             m_SpecialRoot.transform.localPosition = Vector3.zero;
             m_SpecialRoot.transform.localScale = Vector3.one;
@@ -99,7 +99,7 @@ public class Flower : MonoBehaviour
             mColorType = EColorType.None;
             m_FlowerRoot.SetActive(false);
             GameObject loadObj = H.GetResource("SuperFlower", "Prefabs") as GameObject;
-            m_SpecialRoot = Instantiate(loadObj) as GameObject;
+            m_SpecialRoot = Instantiate(loadObj);
             m_SpecialRoot.transform.parent = transform;
             m_SpecialRoot.transform.localPosition = Vector3.zero;
             m_SpecialRoot.transform.localScale = Vector3.one;
@@ -112,7 +112,7 @@ public class Flower : MonoBehaviour
             m_Petal.sprite = GetPetalSpriteByType(mColorType);
 
             GameObject loadObj = H.GetResource("Ladybug", "Prefabs") as GameObject;
-            m_SpecialRoot = Instantiate(loadObj) as GameObject;
+            m_SpecialRoot = Instantiate(loadObj);
             m_SpecialRoot.transform.parent = transform;
             m_SpecialRoot.transform.localPosition = Vector3.zero;
             m_SpecialRoot.transform.localScale = Vector3.one;
@@ -127,7 +127,7 @@ public class Flower : MonoBehaviour
             m_Petal.sprite = GetSwitchPetalSpriteByType(mColorType);
 
             GameObject loadObj = H.GetResource("SwitchFlower", "Prefabs") as GameObject;
-            m_SpecialRoot = Instantiate(loadObj) as GameObject;
+            m_SpecialRoot = Instantiate(loadObj);
             m_SpecialRoot.transform.parent = transform;
             m_SpecialRoot.transform.localPosition = Vector3.zero;
             m_SpecialRoot.transform.localScale = Vector3.one;

@@ -28,7 +28,7 @@ public class GameUpPanel : MonoBehaviour
     void Start ()
     {
         m_MovesTextCopy.gameObject.SetActive(false);
-        m_ColorScoreTipObj.gameObject.SetActive(false);
+        m_ColorScoreTipObj.SetActive(false);
     }
 
     void OnEnable()

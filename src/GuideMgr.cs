@@ -485,7 +485,7 @@ public class GuideMgr : MonoBehaviour {
             newobjRt.anchorMax = Vector2.one * 0.5f;
             newObj.transform.localScale = oriObject.transform.localScale;
             newObj.transform.rotation = oriObject.transform.rotation;
-            var localPos = H.UIScreenPosToUILocalPos(toParentObj.gameObject, screenPos);
+            var localPos = H.UIScreenPosToUILocalPos(toParentObj, screenPos);
             Debug.Log("localPos.x=" + localPos.x + " localPos.y=" + localPos.y);
             newobjRt.anchoredPosition = localPos;
         } else {

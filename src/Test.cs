@@ -32,7 +32,7 @@ public class Test : MonoBehaviour
         // Start.
         EventMgr.DelayAction(() =>
         {
-            GameObject goTutorial = CreateObjectCopy(m_OriObj, m_Back.gameObject);
+            CreateObjectCopy(m_OriObj, m_Back.gameObject);
         }, 0.1f);
     }
 
@@ -79,7 +79,7 @@ public class Test : MonoBehaviour
             copyObj.transform.localScale = oriObject.transform.localScale;
             copyObj.transform.rotation = oriObject.transform.rotation;
 
-            Vector2 posLocal = H.UIScreenPosToUILocalPos(toParentObj.gameObject, posScreen);
+            Vector2 posLocal = H.UIScreenPosToUILocalPos(toParentObj, posScreen);
             Debug.Log("localPos.x=" + posLocal.x + " localPos.y=" + posLocal.y);
             copyRectTrans.anchoredPosition = posLocal;
         }

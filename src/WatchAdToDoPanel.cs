@@ -38,7 +38,7 @@ public class WatchAdToDoPanel : MonoBehaviour {
 
 		#if !USE_ADMOB
 		m_FakeAdText.gameObject.SetActive(false);
-		m_FakeAdBoard.gameObject.SetActive(true);
+		m_FakeAdBoard.SetActive(true);
 		#endif
 	}
 
