@@ -188,7 +188,7 @@ public class Flower : MonoBehaviour
     {
         get
         {
-            int randVal = UnityEngine.Random.Range(0, 4);
+            int randVal = UnityEngine.Random.Range(0, (int)EColorType.Max);
             return (EColorType)randVal;
         }
     }

@@ -198,7 +198,7 @@ public class GameLogic : LogicStateMachine
                 needShowGuide = true;
             }
 
-            if (mInstance.mCurLevel == 5)
+            if (mInstance.mCurLevel == ShopAndMenuMgr.UNLOCK_BOTTLE_UPDATE_STAGE)
             {
                 //5次引导
                 EventMgr.DelayAction(() =>

@@ -291,7 +291,7 @@ public class GlobalData : MonoBehaviour
         {
             sHighScore = newHighScore;
 
-            GameCenterMgr.ReportScore(sHighScore, "com.dorriza.flowerlink.highscore");
+            GameCenterMgr.ReportScore(sHighScore, GameCenterMgr.RankName);
 
             Save();
         }
