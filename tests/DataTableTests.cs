@@ -1,4 +1,4 @@
-// The data tool: the tables it writes from Xml/ are the ones the game loads (J1 reads them back through StaticDataMgr).
+// The data tool: the tables it writes from Xml/ are the ones the game loads (the first launch reads them back through StaticDataMgr).
 using System;
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// The Game scene: the jobs of play (J10-J21, J24, J25) driven through the player, then the rules they rest on.
+// The Game scene: the jobs of play driven through the player, then the rules they rest on.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -107,7 +107,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J10_PlayALevel()
+    public void PlayALevel()
     {
         Play();
         Assert.Equal(7, B.FlowerList.Count);
@@ -129,7 +129,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J11_PassALevel()
+    public void PassALevel()
     {
         Play();
         GL.mRedScore = GL.mBlueScore = GL.mYellowScore = 0;
@@ -160,7 +160,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J12_OutOfMoves()
+    public void OutOfMoves()
     {
         Play();
         GL.mLeftMoves = 1;
@@ -180,7 +180,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J13_Revival()
+    public void Revival()
     {
         Play(3);
         Lose();
@@ -200,7 +200,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J14_Undo()
+    public void Undo()
     {
         Play();
         Assert.False(Interactable("UndoButton"));
@@ -216,7 +216,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J15_MagicBottleItems()
+    public void MagicBottleItems()
     {
         Play();
         MagicBottle mb = GL.m_MagicBottle;
@@ -241,7 +241,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J16_FillEnergy()
+    public void FillEnergy()
     {
         Play();
         Harness.Run("click FillEnergyButton", "click FillEnergyWatchButton", "wait 1");
@@ -252,7 +252,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J17_SpecialFlowers()
+    public void SpecialFlowers()
     {
         Play();
         Set(6, 3, EColorType.Red, 1);
@@ -272,7 +272,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J18_DeadBoard()
+    public void DeadBoard()
     {
         Play(1, 14);
         FillBoard(EColorType.None);
@@ -281,7 +281,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J19_Tutorials()
+    public void Tutorials()
     {
         Play(1, 1, true);
         Assert.Contains("GuideText", Screen("GuideText"));
@@ -298,7 +298,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J20_PauseMenu()
+    public void PauseMenu()
     {
         Play(5);
         int moves = GL.mLeftMoves;
@@ -316,7 +316,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J21_AchievementUnlock()
+    public void AchievementUnlock()
     {
         Play();
         int unlocked = 0;
@@ -335,7 +335,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J24_LevelEventsReachAnalytics()
+    public void LevelEventsReachAnalytics()
     {
         string shown = Play() + Lose() + Harness.Run("click P1_AdRevivalButton", "wait 4");
         GL.mRedScore = GL.mBlueScore = GL.mYellowScore = 0;
@@ -347,7 +347,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J25_HighScoreReachesLeaderboard()
+    public void HighScoreReachesLeaderboard()
     {
         string shown = Play() + Lose();
         Assert.Equal(6, GlobalData.HighScore);

@@ -1,5 +1,5 @@
-// The Start, Intro, Menu, Award, Test and SDK demo scenes: their jobs (J1-J9, J24, J26-J29, J32) driven through
-// the player, then the rules they rest on.
+// The Start, Intro, Menu, Award, Test and SDK demo scenes: their jobs driven through the player,
+// then the rules they rest on.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -37,7 +37,7 @@ public class StartMenuTests
     }
 
     [Fact]
-    public void J1_FirstLaunchLoadsTablesShowsLogoSchedulesNoticesAndOpensIntro()
+    public void FirstLaunchLoadsTablesShowsLogoSchedulesNoticesAndOpensIntro()
     {
         Harness.NewPhone();
         string output = Harness.Launch(1);
@@ -50,7 +50,7 @@ public class StartMenuTests
     }
 
     [Fact]
-    public void J2_ProgressSurvivesARestart()
+    public void ProgressSurvivesARestart()
     {
         Harness.Fresh();
         GlobalData.OnLevelPassed(1, 500, 100, 100, 100, 200);
@@ -76,7 +76,7 @@ public class StartMenuTests
     }
 
     [Fact]
-    public void J3_IntroWalksShowsItsGuideThenMenuAndSkipGoesStraightThere()
+    public void IntroWalksShowsItsGuideThenMenuAndSkipGoesStraightThere()
     {
         Harness.Fresh(3);
         Assert.Equal("Intro", Scene);
@@ -99,7 +99,7 @@ public class StartMenuTests
     }
 
     [Fact]
-    public void J4_MenuShowsTheStartPageAndTheLoginStreakAchievement()
+    public void MenuShowsTheStartPageAndTheLoginStreakAchievement()
     {
         ToMenu();
         Assert.True(On("StartUI"));
@@ -113,7 +113,7 @@ public class StartMenuTests
     }
 
     [Fact]
-    public void J5_StartButtonWalksTheGirlUpTheMapToTheGameAndSkipSpeedsItUp()
+    public void StartButtonWalksTheGirlUpTheMapToTheGameAndSkipSpeedsItUp()
     {
         ToMenu();
         Harness.Run("click StartButton", "wait 0.2");
@@ -134,7 +134,7 @@ public class StartMenuTests
     }
 
     [Fact]
-    public void J6_SetupSubpanelOpensAndClosesWithItsClip()
+    public void SetupSubpanelOpensAndClosesWithItsClip()
     {
         ToMenu();
         Harness.Run("click SetupButton");
@@ -146,7 +146,7 @@ public class StartMenuTests
     }
 
     [Fact]
-    public void J7_QuitAsksOnMiAndShowsTheChannelDialogOnOppo()
+    public void QuitAsksOnMiAndShowsTheChannelDialogOnOppo()
     {
         ToMenu();
         Harness.Run("click QuitButton", "click QuitCancelButton");
@@ -171,7 +171,7 @@ public class StartMenuTests
     }
 
     [Fact]
-    public void J8_RatePromptYesStoresRatedAndOpensTheStorePage()
+    public void RatePromptYesStoresRatedAndOpensTheStorePage()
     {
         NewRun();
         ToMenu();
@@ -184,7 +184,7 @@ public class StartMenuTests
     }
 
     [Fact]
-    public void J9_AchievementPageListsUnreadFirstAndClosingMarksThemRead()
+    public void AchievementPageListsUnreadFirstAndClosingMarksThemRead()
     {
         ToMenu();
         AchievementMgr.ActiveAchievement("LoginDay5");
@@ -201,7 +201,7 @@ public class StartMenuTests
     }
 
     [Fact]
-    public void J24_AppPauseResumeAndQuitReachAnalytics()
+    public void AppPauseResumeAndQuitReachAnalytics()
     {
         ToMenu();
         string output = Harness.Run("pause", "resume", "quit");
@@ -211,7 +211,7 @@ public class StartMenuTests
     }
 
     [Fact]
-    public void J26_LaunchClearsOldNoticesAndSchedulesNewOnesWithTheirDates()
+    public void LaunchClearsOldNoticesAndSchedulesNewOnesWithTheirDates()
     {
         LocalNotification.mScheduled[1005] = ("old", "old", DateTime.Today.AddDays(-1));
         string output = Harness.Fresh();
@@ -224,7 +224,7 @@ public class StartMenuTests
     }
 
     [Fact]
-    public void J27_SdkDemoScenesStartAnalyticsAndLoadEachOther()
+    public void SdkDemoScenesStartAnalyticsAndLoadEachOther()
     {
         Harness.Fresh();
         SceneManager.LoadScene("UmengDemo");
@@ -238,7 +238,7 @@ public class StartMenuTests
     }
 
     [Fact]
-    public void J28_TestSceneCopiesTheObjectUnderBackAtTheSameScreenPoint()
+    public void TestSceneCopiesTheObjectUnderBackAtTheSameScreenPoint()
     {
         Harness.Fresh();
         SceneManager.LoadScene("Test");
@@ -249,7 +249,7 @@ public class StartMenuTests
     }
 
     [Fact]
-    public void J29_AwardSceneReturnsToMenuAtOnceAndOnClose()
+    public void AwardSceneReturnsToMenuAtOnceAndOnClose()
     {
         ToMenu();
         SceneManager.LoadScene("Award");
@@ -264,7 +264,7 @@ public class StartMenuTests
     }
 
     [Fact]
-    public void J32_SmallComponentsOfTheStartAndMenuScenes()
+    public void SmallComponentsOfTheStartAndMenuScenes()
     {
         Harness.Fresh(1);
         Assert.True(State("LoadingGirlBody", "run"));

@@ -1,4 +1,4 @@
-// The shop, the Temple, JSON and the watch-ad dialog (J22, J23, J30, J31), then the rules they rest on.
+// The shop, the Temple, JSON and the watch-ad dialog, then the rules they rest on.
 using System.IO;
 using Umeng;
 using UnityEngine;
@@ -35,7 +35,7 @@ public class TempleShopTests
     }
 
     [Fact]
-    public void J22_WatchingAdsUpgradesTheBottleAndTurnsAdsOff()
+    public void WatchingAdsUpgradesTheBottleAndTurnsAdsOff()
     {
         Harness.Fresh();
         Load("Menu");
@@ -70,7 +70,7 @@ public class TempleShopTests
     }
 
     [Fact]
-    public void J23_TheTempleLightsTheNewPoleShowsProverbsAndReturns()
+    public void TheTempleLightsTheNewPoleShowsProverbsAndReturns()
     {
         string shown = Temple(2) + Harness.Run("screen Pole", "wait 4");
         Assert.Contains("PoleButton1  sprite=PoleOn", shown);
@@ -91,7 +91,7 @@ public class TempleShopTests
     }
 
     [Fact]
-    public void J23_WithNoProverbTheTempleTipsAndReturnsByItself()
+    public void WithNoProverbTheTempleTipsAndReturnsByItself()
     {
         Harness.Fresh();
         Load("Menu");
@@ -105,7 +105,7 @@ public class TempleShopTests
     const string Sample = "{\"name\":\"bee\",\"n\":3.5,\"ok\":true,\"none\":null,\"sub\":{\"k\":\"a\\\"b\"}}";
 
     [Fact]
-    public void J30_JsonParsesReadsAndWrites()
+    public void JsonParsesReadsAndWrites()
     {
         JSONNode root = JSON.Parse(Sample);
         Assert.True(root.IsObject);
@@ -130,7 +130,7 @@ public class TempleShopTests
     }
 
     [Fact]
-    public void J31_TheWatchAdDialogRunsTheFinishOrTheCancelAction()
+    public void TheWatchAdDialogRunsTheFinishOrTheCancelAction()
     {
         Harness.Fresh();
         string done = "";
